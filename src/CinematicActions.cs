@@ -1,0 +1,404 @@
+using System;
+using System.Collections;
+using UnityEngine;
+
+[Serializable]
+public class CinematicActions : MonoBehaviour
+{
+	public float height = 0.8f;
+
+	public bool rotating = false;
+
+	public bool movingPlane = false;
+
+	public bool movingCharacter = false;
+
+	public Material eyesMaterial;
+
+	public float faces;
+
+	public GameObject enemyBubblePrefab;
+
+	public GameObject enemyBubbleInstance;
+
+	/// <summary>
+	/// Creates the bubble on first use and parents it to this object. Later calls reuse the same
+	/// instance and only retarget it.
+	/// </summary>
+	public virtual new void EnemyBubbleUp (int number, float speed, float waitTime)
+	{
+		if (enemyBubbleInstance == null) {
+			enemyBubbleInstance = (GameObject)UnityEngine.Object.Instantiate (enemyBubblePrefab);
+			enemyBubbleInstance.transform.parent = transform;
+			((EnemyBubble)enemyBubbleInstance.GetComponent (typeof(EnemyBubble))).height = height;
+			((EnemyBubble)enemyBubbleInstance.GetComponent (typeof(EnemyBubble))).target = transform;
+			((EnemyBubble)enemyBubbleInstance.GetComponent (typeof(EnemyBubble))).StartCoroutine (((EnemyBubble)enemyBubbleInstance.GetComponent (typeof(EnemyBubble))).Up (number, speed, waitTime));
+		} else {
+			((EnemyBubble)enemyBubbleInstance.GetComponent (typeof(EnemyBubble))).target = transform;
+			((EnemyBubble)enemyBubbleInstance.GetComponent (typeof(EnemyBubble))).StartCoroutine (((EnemyBubble)enemyBubbleInstance.GetComponent (typeof(EnemyBubble))).Up (number, speed, waitTime));
+		}
+	}
+
+	/// <summary>
+	/// Does nothing if no bubble has been shown yet.
+	/// </summary>
+	public virtual new void EnemyBubbleDown (float speed)
+	{
+		if (enemyBubbleInstance == null)
+			return;
+		((EnemyBubble)enemyBubbleInstance.GetComponent (typeof(EnemyBubble))).StartCoroutine (((EnemyBubble)enemyBubbleInstance.GetComponent (typeof(EnemyBubble))).Down (speed));
+	}
+
+	/// <summary>
+	/// Turns by an offset from the current yaw. Does nothing while another rotation holds the
+	/// rotating flag.
+	/// </summary>
+	public virtual new IEnumerator ApplyStaticRotation (float angle, float time)
+	{
+		if (rotating)
+			yield break;
+		float yvel = 0;
+		// Turns relative to the current yaw, rounded to a whole degree. Example: yaw 350.4 plus 30
+		// gives 380, which wraps to 20.
+		angle = Mathf.Round (transform.rotation.eulerAngles.y) + angle;
+		// A single wrap only brings sums in the range -360 to 720 back into 0..360; larger offsets
+		// stay out of range and the loop compares against an angle eulerAngles never reports.
+		if (!(angle <= 360))
+			angle -= 360;
+		if (!(angle >= 0))
+			angle += 360;
+		// eulerAngles.y never reports 360, so 360 is mapped to 0 to let the loop end.
+		if (angle == 360)
+			angle = 0;
+		rotating = true;
+		// Loop ends when the yaw is within 0.01 degrees of the target or when another caller
+		// clears rotating; the final snap below then sets the exact angle.
+		while (rotating && !Approximately (transform.rotation.eulerAngles.y, angle)) {
+			float yc = Mathf.SmoothDampAngle (transform.rotation.eulerAngles.y, angle, ref yvel, time);
+			var stepRotation = transform.rotation;
+			Vector3 stepEuler = stepRotation.eulerAngles;
+			stepEuler.y = yc;
+			stepRotation.eulerAngles = stepEuler;
+			transform.rotation = stepRotation;
+			yield return null;
+		}
+		float y = angle;
+		var finalRotation = transform.rotation;
+		Vector3 finalEuler = finalRotation.eulerAngles;
+		finalEuler.y = y;
+		finalRotation.eulerAngles = finalEuler;
+		transform.rotation = finalRotation;
+		rotating = false;
+	}
+
+	/// <summary>
+	/// Same as ApplyStaticRotation, but angle is an absolute yaw rather than an offset.
+	/// </summary>
+	public virtual new IEnumerator ApplyStaticRotation2 (float angle, float time)
+	{
+		if (rotating)
+			yield break;
+		float yvel = 0;
+		if (!(angle <= 360))
+			angle -= 360;
+		if (!(angle >= 0))
+			angle += 360;
+		if (angle == 360)
+			angle = 0;
+		rotating = true;
+		while (rotating && !Approximately (transform.rotation.eulerAngles.y, angle)) {
+			float yc2 = Mathf.SmoothDampAngle (transform.rotation.eulerAngles.y, angle, ref yvel, time);
+			var stepRotation = transform.rotation;
+			Vector3 stepEuler = stepRotation.eulerAngles;
+			stepEuler.y = yc2;
+			stepRotation.eulerAngles = stepEuler;
+			transform.rotation = stepRotation;
+			yield return null;
+		}
+		float y2 = angle;
+		var finalRotation = transform.rotation;
+		Vector3 finalEuler = finalRotation.eulerAngles;
+		finalEuler.y = y2;
+		finalRotation.eulerAngles = finalEuler;
+		transform.rotation = finalRotation;
+		rotating = false;
+	}
+
+	public virtual new IEnumerator MoveCharacterTo (Vector3 endPosition, float time)
+	{
+		if (movingCharacter)
+			yield break;
+		Vector3 posVel = new Vector3 ();
+		movingCharacter = true;
+		// Only the x axis decides when the move ends; y and z are still damped each frame but may
+		// not have arrived when x does.
+		while (movingCharacter && !Approximately (transform.position.x, endPosition.x)) {
+			// SmoothDampAngle wraps values at 360, so positions far apart along an axis may take
+			// the short way round that wrap.
+			float xc = Mathf.SmoothDampAngle (transform.position.x, endPosition.x, ref posVel.x, time);
+			var positionX = transform.position;
+			positionX.x = xc;
+			transform.position = positionX;
+			float yc = Mathf.SmoothDampAngle (transform.position.y, endPosition.y, ref posVel.y, time);
+			var positionY = transform.position;
+			positionY.y = yc;
+			transform.position = positionY;
+			float zc = Mathf.SmoothDampAngle (transform.position.z, endPosition.z, ref posVel.z, time);
+			var positionZ = transform.position;
+			positionZ.z = zc;
+			transform.position = positionZ;
+			yield return null;
+		}
+		movingCharacter = false;
+	}
+
+	/// <summary>
+	/// Same as MoveCharacterTo, but the z axis decides when the move ends.
+	/// </summary>
+	public virtual new IEnumerator MoveCharacterTo2 (Vector3 endPosition, float time)
+	{
+		if (movingCharacter)
+			yield break;
+		Vector3 posVel = new Vector3 ();
+		movingCharacter = true;
+		while (movingCharacter && !Approximately (transform.position.z, endPosition.z)) {
+			float xc2 = Mathf.SmoothDampAngle (transform.position.x, endPosition.x, ref posVel.x, time);
+			var positionX = transform.position;
+			positionX.x = xc2;
+			transform.position = positionX;
+			float yc2 = Mathf.SmoothDampAngle (transform.position.y, endPosition.y, ref posVel.y, time);
+			var positionY = transform.position;
+			positionY.y = yc2;
+			transform.position = positionY;
+			float zc2 = Mathf.SmoothDampAngle (transform.position.z, endPosition.z, ref posVel.z, time);
+			var positionZ = transform.position;
+			positionZ.z = zc2;
+			transform.position = positionZ;
+			yield return null;
+		}
+		movingCharacter = false;
+	}
+
+	/// <summary>
+	/// Moves position and rotation together with one shared smoothing time. Shares the movingPlane
+	/// flag with MovePlane2, MoveCamera and the UFO moves, so only one of them runs at a time.
+	/// </summary>
+	public virtual new IEnumerator MovePlane (Vector3 endPosition, Vector3 endRotation, float time)
+	{
+		if (movingPlane)
+			yield break;
+		Vector3 posVel = new Vector3 ();
+		Vector3 rotVel = new Vector3 ();
+		movingPlane = true;
+		// The exit test compares the x rotation angle with the x position target, so the loop
+		// stops only when those two values happen to agree within 0.01 or movingPlane is cleared.
+		while (movingPlane && !Approximately (transform.rotation.eulerAngles.x, endPosition.x)) {
+			float xc3 = Mathf.SmoothDampAngle (transform.position.x, endPosition.x, ref posVel.x, time);
+			var positionX = transform.position;
+			positionX.x = xc3;
+			transform.position = positionX;
+			float yc3 = Mathf.SmoothDampAngle (transform.position.y, endPosition.y, ref posVel.y, time);
+			var positionY = transform.position;
+			positionY.y = yc3;
+			transform.position = positionY;
+			float zc3 = Mathf.SmoothDampAngle (transform.position.z, endPosition.z, ref posVel.z, time);
+			var positionZ = transform.position;
+			positionZ.z = zc3;
+			transform.position = positionZ;
+			float xc4 = Mathf.SmoothDampAngle (transform.rotation.eulerAngles.x, endRotation.x, ref rotVel.x, time);
+			var rotationX = transform.rotation;
+			Vector3 eulerX = rotationX.eulerAngles;
+			eulerX.x = xc4;
+			rotationX.eulerAngles = eulerX;
+			transform.rotation = rotationX;
+			float yc4 = Mathf.SmoothDampAngle (transform.rotation.eulerAngles.y, endRotation.y, ref rotVel.y, time);
+			var rotationY = transform.rotation;
+			Vector3 eulerY = rotationY.eulerAngles;
+			eulerY.y = yc4;
+			rotationY.eulerAngles = eulerY;
+			transform.rotation = rotationY;
+			float zc4 = Mathf.SmoothDampAngle (transform.rotation.eulerAngles.z, endRotation.z, ref rotVel.z, time);
+			var rotationZ = transform.rotation;
+			Vector3 eulerZ = rotationZ.eulerAngles;
+			eulerZ.z = zc4;
+			rotationZ.eulerAngles = eulerZ;
+			transform.rotation = rotationZ;
+			yield return null;
+		}
+		movingPlane = false;
+	}
+
+	public virtual new IEnumerator MovePlane2 (Vector3 endPosition, Vector3 endRotation, float time)
+	{
+		if (movingPlane)
+			yield break;
+		Vector3 posVel = new Vector3 ();
+		Vector3 rotVel = new Vector3 ();
+		movingPlane = true;
+		// The exit test compares the y rotation angle with the y position target.
+		while (movingPlane && !Approximately (transform.rotation.eulerAngles.y, endPosition.y)) {
+			float xc5 = Mathf.SmoothDampAngle (transform.position.x, endPosition.x, ref posVel.x, time);
+			var positionX = transform.position;
+			positionX.x = xc5;
+			transform.position = positionX;
+			float yc5 = Mathf.SmoothDampAngle (transform.position.y, endPosition.y, ref posVel.y, time);
+			var positionY = transform.position;
+			positionY.y = yc5;
+			transform.position = positionY;
+			float zc5 = Mathf.SmoothDampAngle (transform.position.z, endPosition.z, ref posVel.z, time);
+			var positionZ = transform.position;
+			positionZ.z = zc5;
+			transform.position = positionZ;
+			float xc6 = Mathf.SmoothDampAngle (transform.rotation.eulerAngles.x, endRotation.x, ref rotVel.x, time);
+			var rotationX = transform.rotation;
+			Vector3 eulerX = rotationX.eulerAngles;
+			eulerX.x = xc6;
+			rotationX.eulerAngles = eulerX;
+			transform.rotation = rotationX;
+			float yc6 = Mathf.SmoothDampAngle (transform.rotation.eulerAngles.y, endRotation.y, ref rotVel.y, time);
+			var rotationY = transform.rotation;
+			Vector3 eulerY = rotationY.eulerAngles;
+			eulerY.y = yc6;
+			rotationY.eulerAngles = eulerY;
+			transform.rotation = rotationY;
+			float zc6 = Mathf.SmoothDampAngle (transform.rotation.eulerAngles.z, endRotation.z, ref rotVel.z, time);
+			var rotationZ = transform.rotation;
+			Vector3 eulerZ = rotationZ.eulerAngles;
+			eulerZ.z = zc6;
+			rotationZ.eulerAngles = eulerZ;
+			transform.rotation = rotationZ;
+			yield return null;
+		}
+		movingPlane = false;
+	}
+
+	/// <summary>
+	/// Unlike the plane moves, this has no arrival test. It always stops once four times the
+	/// smoothing time has passed. Example: time 0.5 runs for about 2 seconds.
+	/// </summary>
+	public virtual new IEnumerator MoveCamera (Vector3 endPosition, Vector3 endRotation, float time)
+	{
+		if (movingPlane)
+			yield break;
+		Vector3 posVel = new Vector3 ();
+		Vector3 rotVel = new Vector3 ();
+		float startTime = Time.time;
+		movingPlane = true;
+		while (movingPlane) {
+			float xc = Mathf.SmoothDampAngle (transform.position.x, endPosition.x, ref posVel.x, time);
+			var positionX = transform.position;
+			positionX.x = xc;
+			transform.position = positionX;
+			float yc = Mathf.SmoothDampAngle (transform.position.y, endPosition.y, ref posVel.y, time);
+			var positionY = transform.position;
+			positionY.y = yc;
+			transform.position = positionY;
+			float zc = Mathf.SmoothDampAngle (transform.position.z, endPosition.z, ref posVel.z, time);
+			var positionZ = transform.position;
+			positionZ.z = zc;
+			transform.position = positionZ;
+			float xc2 = Mathf.SmoothDampAngle (transform.rotation.eulerAngles.x, endRotation.x, ref rotVel.x, time);
+			var rotationX = transform.rotation;
+			Vector3 eulerX = rotationX.eulerAngles;
+			eulerX.x = xc2;
+			rotationX.eulerAngles = eulerX;
+			transform.rotation = rotationX;
+			float yc2 = Mathf.SmoothDampAngle (transform.rotation.eulerAngles.y, endRotation.y, ref rotVel.y, time);
+			var rotationY = transform.rotation;
+			Vector3 eulerY = rotationY.eulerAngles;
+			eulerY.y = yc2;
+			rotationY.eulerAngles = eulerY;
+			transform.rotation = rotationY;
+			float zc2 = Mathf.SmoothDampAngle (transform.rotation.eulerAngles.z, endRotation.z, ref rotVel.z, time);
+			var rotationZ = transform.rotation;
+			Vector3 eulerZ = rotationZ.eulerAngles;
+			eulerZ.z = zc2;
+			rotationZ.eulerAngles = eulerZ;
+			transform.rotation = rotationZ;
+			if (!(Time.time <= startTime + time * 4))
+				movingPlane = false;
+			yield return null;
+		}
+		movingPlane = false;
+	}
+
+	/// <summary>
+	/// The UFO faces the target once at the start and then flies along its forward vector at a
+	/// speed that changes by acceleration each second.
+	/// </summary>
+	public virtual new IEnumerator MoveUfoTo (Vector3 endPosition, float speed, float acceleration, float margin)
+	{
+		if (movingPlane)
+			yield break;
+		Vector3 direction = endPosition - transform.position;
+		// Pushes the target past the given point by margin along the line of travel. A negative
+		// margin stops short.
+		endPosition += direction.normalized * margin;
+		transform.LookAt (endPosition);
+		movingPlane = true;
+		// Arrival is checked only on x. A fast UFO can step past the 0.01 window in a single frame
+		// and keep flying until movingPlane is cleared.
+		while (movingPlane && !Approximately (transform.position.x, endPosition.x)) {
+			if (acceleration != 0)
+				speed += acceleration * Time.deltaTime;
+			transform.Translate (transform.forward * speed * Time.deltaTime, Space.World);
+			yield return null;
+		}
+		movingPlane = false;
+	}
+
+	/// <summary>
+	/// Same as MoveUfoTo, but arrival is checked on y.
+	/// </summary>
+	public virtual new IEnumerator MoveUfoTo2 (Vector3 endPosition, float speed, float acceleration, float margin)
+	{
+		if (movingPlane)
+			yield break;
+		Vector3 direction = endPosition - transform.position;
+		endPosition += direction.normalized * margin;
+		transform.LookAt (endPosition);
+		movingPlane = true;
+		while (movingPlane && !Approximately (transform.position.y, endPosition.y)) {
+			if (acceleration != 0)
+				speed += acceleration * Time.deltaTime;
+			transform.Translate (transform.forward * speed * Time.deltaTime, Space.World);
+			yield return null;
+		}
+		movingPlane = false;
+	}
+
+	/// <summary>
+	/// Faces sit side by side in one texture strip, and number counts from 1. Example: with faces
+	/// 4, face 3 gives an x offset of 0.5.
+	/// </summary>
+	public virtual new void ChangeFace (float number)
+	{
+		Vector2 offset = new Vector2 ();
+		// faces of zero gives an infinite offset.
+		offset.x = 1 / faces * (number - 1);
+		eyesMaterial.SetTextureOffset ("_MainTex", offset);
+	}
+
+	/// <summary>
+	/// True when x and y differ by less than 0.01. The values are compared plainly, so 359.999 and
+	/// 0 count as different.
+	/// </summary>
+	public virtual new bool Approximately (float x, float y)
+	{
+		float dif = 0;
+		if (!(x <= y)) {
+			dif = x - y;
+			if (dif >= 0.01f)
+				return false;
+		} else {
+			dif = y - x;
+			if (dif >= 0.01f)
+				return false;
+		}
+		return true;
+	}
+
+	public virtual new void Main ()
+	{
+	}
+}

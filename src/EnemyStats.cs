@@ -1,0 +1,11 @@
+using System;
+using UnityEngine;
+
+[Serializable]
+
+public class EnemyStats : MonoBehaviour
+{
+	public virtual void Main ()
+	{
+	}
+}

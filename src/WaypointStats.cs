@@ -1,0 +1,10 @@
+using UnityEngine;
+
+[System.Serializable]
+public class WaypointStats : MonoBehaviour {
+	
+	public float areaToCheck;
+	public float areaToCalculateDistribution;
+	
+	public virtual void Main() {}
+}
