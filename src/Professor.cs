@@ -157,7 +157,7 @@ public class Professor : MonoBehaviour
 				if (Physics.Raycast(transform.position, -transform.up, out hit, 10, CalculateLayerMask("Scenario")))
 				{
 				
-				spawnInstance = Instantiate(prefabToSpawn, transform.position, prefabToSpawn.transform.rotation);
+				spawnInstance = (GameObject)Instantiate(prefabToSpawn, transform.position, prefabToSpawn.transform.rotation);
 					
 					if(prefabToSpawn.tag == "Item")
 					{

@@ -44,7 +44,7 @@ public class Spring : MonoBehaviour {
 				EnemyIA EnemyIA = (EnemyIA)hit.collider.GetComponent(typeof(EnemyIA));
 				// Knockback is applied from one unit below the spring, so the enemy is pushed up
 				// and away.
-				EnemyIA.StartCoroutine(EnemyIA.Damage((int)damage, transform.position-Vector3.up, applyForce, Weapontype.Sword));
+				EnemyIA.StartCoroutine(EnemyIA.Damage((int)damage, transform.position-Vector3.up, applyForce, 0));
 				checkingForEnemies = false;
 			}
 			yield return new WaitForFixedUpdate();

@@ -235,6 +235,11 @@ public partial class StageManager : MonoBehaviour
 	{
 	}
 
+	public IEnumerator SetCameraAnimations(AnimationClip[] animations)
+	{
+		return new SetCameraAnimationsGenerator(animations, this).GetEnumerator();
+	}
+
 	[Serializable]
 	internal sealed class SetCameraAnimationsGenerator : GenericGenerator<object>
 	{

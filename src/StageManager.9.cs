@@ -17,8 +17,6 @@ public partial class StageManager : MonoBehaviour {
 				// never seen; ShutterPercentage(0) then resets the bar for the next opening.
 				yield return StartCoroutine (CloseShutter ());
 				GUIManager.Instance.ShutterPercentage (0.0f);
-				// ClearToGame is a coroutine, but it is called here without StartCoroutine, so
-				// none of its body runs from this call.
 				ClearToGame ();
 				seenCinematic = 1;
 				StartCoroutine (StartGameModeStory ());
@@ -57,106 +55,6 @@ public partial class StageManager : MonoBehaviour {
 		}
 	}
 
-	IEnumerator StartGameModeStory () {
-		GameManager.Instance.timeCompressed = false;
-
-		// The buffer camera renders while the cutscene camera is gone and the preloader runs. It
-		// is destroyed only after the gaming layout is enabled.
-		BufferCameraInstance = (GameObject) Instantiate (BufferCamera);
-		Destroy (cinematicCamera);
-		GUIManager.Instance.ShutterPercentage (0.0f);
-		yield return StartCoroutine (ObjectPreloader ());
-
-		GUIManager.Instance.EnableGamingLayout (0);
-		Destroy (BufferCameraInstance);
-
-		if (stage == 4)
-			SetPrincessCinematics (new Vector3 (0.5f, 0, 5.5f), new Vector3 (0, 180, 0));
-
-		StartCoroutine (SetPlayer (storyStartPositions.player));
-		SetAircraft (storyStartPositions.aircraft);
-	
-		// SetPlayer is a coroutine that can wait a frame, so this loop polls characterReady, which
-		// other code sets. The flag is cleared at once so a later respawn waits for a fresh
-		// signal.
-		while (true) {
-			if (characterReady) {
-				SetUfo (storyStartPositions.ufo);
-				SetHits ();
-
-				characterReady = false;
-				gameModeStory = true;
-				gameModeBoss = false;
-
-				StartCoroutine (PlaySound (stageMusic, true));
-
-				yield return StartCoroutine (OpenShutter ());
-
-				break;
-			}
-			yield return null;
-		}
-		// The first advice shows only on stage 1, with no stages unlocked, on a run that was not
-		// continued.
-		if (stage == 1 && GameManager.Instance.unlockStages == 0 && !GameManager.Instance.continued)
-			StartAdvice(advise1);
-		yield return null;
-	}
-
-	IEnumerator StartBossMode () {
-		gameModeStory = false;
-		gameModeBoss = true;
-
-		GameManager.Instance.timeCompressed = false;
-
-		BufferCameraInstance = (GameObject) Instantiate (BufferCamera);
-		Destroy (cinematicCamera);
-		GUIManager.Instance.ShutterPercentage (0.0f);
-		yield return StartCoroutine (ObjectPreloader ());
-
-		GUIManager.Instance.EnableGamingLayout (1);
-		Destroy (BufferCameraInstance);
-		StartCoroutine (SetPlayer (bossStartPositions.player));
-		SetAircraft (bossStartPositions.aircraft);
-				
-		// Stage objects in deleteToBossMode are removed before the boss arena is built.
-		DestroyObjectsInArray (deleteToBossMode);
-
-		if (stage == 4) {
-			SetPrincessCinematics (new Vector3 (0.5f, 0, 5.5f), new Vector3 (0, 180, 0));
-			princessActions.ChangeFace (0);
-			// Stage 4 adds two boss hands at fixed points, both turned 180 degrees. The right one
-			// is mirrored by scaling x by -1, e.g. a scale of (1, 1, 1) becomes (-1, 1, 1). The
-			// same setup runs again on respawn in Dead.
-			GameObject l = (GameObject) Instantiate (addToBossMode [0], new Vector3 (-7.4f, 0.9f, 6.9f), Quaternion.identity);
-			l.transform.rotation *= Quaternion.Euler (0, 180, 0);
-			GameObject r = (GameObject) Instantiate (addToBossMode [1], new Vector3 (8.6f, 0.9f, 6.9f), Quaternion.identity);
-			r.transform.rotation *= Quaternion.Euler (0, 180, 0);
-			r.transform.localScale = Vector3.Scale (r.transform.localScale, new Vector3 (-1, 1, 1));
-		}
-
-		SetBoss (bossStartPositions.ufo, new Vector3 (0, 180, 0));
-		SetHits ();
-	
-		while (true) {
-			if (characterReady) {
-				// A lastWeaponID of -1 means no weapon to restore. The secondary weapon is always
-				// cleared for the boss fight.
-				if (lastWeaponID != -1)
-					Weapon.Instance.SetActiveWeapon (lastWeaponID);
-				Weapon.Instance.SetActiveSecondaryWeapon (-1);
-
-				characterReady = false;
-
-				StartCoroutine (PlaySound (bossMusic, true));
-				yield return StartCoroutine (OpenShutter ());
-				break;
-			}
-			yield return null;
-		}
-		yield return null;
-	}
-
 	IEnumerator StartPersonalChallenge () {
 		GameManager.Instance.timeCompressed = false;
 
@@ -189,79 +87,6 @@ public partial class StageManager : MonoBehaviour {
 			}
 			yield return null;
 		}
-		yield return null;
-	}
-
-	/// <summary>
-	/// Spawns each preload prefab once and runs its effect for one frame, so that first use in play
-	/// does not stall. Prefabs are matched by their exact asset name. Unmatched prefabs stay alive
-	/// until the final Destroy, which removes only the last instance.
-	/// </summary>
-	IEnumerator ObjectPreloader () {
-		GameObject preload = null;
-		for (var i = 0; i < preloadPrefab.Length; i ++) {
-			preload = (GameObject) Instantiate (preloadPrefab[i]);
-			if (preloadPrefab[i].name == "explosion"){
-				preload.GetComponent<Explosion>().StartCoroutine(preload.GetComponent<Explosion>().Explode(60,60));
-				yield return null;
-				Destroy (preload);
-			}
-			if (preloadPrefab[i].name == "damageText"){
-				preload.GetComponent<DamageNumbers>().target = preload.transform;
-				preload.GetComponent<DamageNumbers>().StartCoroutine(preload.GetComponent<DamageNumbers>().Up(10,0.1f,0.1f));
-				yield return null;
-				Destroy (preload);
-			}
-			if (preloadPrefab[i].name == "enemyBubble"){
-				preload.GetComponent<EnemyBubble>().target = preload.transform;
-				preload.GetComponent<EnemyBubble>().StartCoroutine(preload.GetComponent<EnemyBubble>().Up(1,1,1));
-				yield return null;
-				Destroy (preload);
-			}
-			if (preloadPrefab[i].name == "enemyLifeBar"){
-				preload.GetComponent<EnemyLifeBar>().target = preload.transform;
-				preload.GetComponent<EnemyLifeBar>().StartCoroutine(preload.GetComponent<EnemyLifeBar>().Up(1,1,1));
-				yield return null;
-				Destroy (preload);
-			}
-		}
-		Destroy (preload);
-			yield return null;
-	}
-
-	IEnumerator SetPlayer (Vector3 position) {
-		characterInstance = (GameObject) Instantiate (GameManager.Instance.selectedPlayer, position, Quaternion.identity);
-	
-		MIRODEX_Camera.Instance.character = characterInstance.transform;
-		MIRODEX_Camera.Instance.TargetLookAt = characterInstance.transform.FindChild ("targetLookAt");
-		// On a continued run, waits one frame before restoring the saved weapon, then clears the
-		// flag so the restore happens once.
-		if (GameManager.Instance.continued) {
-			yield return null;
-			Weapon.Instance.SetActiveWeapon(GameManager.Instance.currentWeapon);
-			GameManager.Instance.continued = false;
-		}
-		yield return null;
-	}
-
-	IEnumerator ClearToGame () {
-		// Leaves the ufo camera view and yields one frame before the scene objects are destroyed.
-		if (MIRODEX_Camera.Instance.ufoView) {
-			MIRODEX_Camera.Instance.ufoView = false;
-			yield return null;
-		}
-		//Destroys all instantiated objects
-		DestroyImmediate (aircraftInstance);
-		if (ufoInstance != null)	DestroyImmediate (ufoInstance);
-		DestroyImmediate (characterInstance);
-		Destroy (GameObject.Find("Main Camera"));
-
-		DestroyAllObjectsWithTag ("Enemy");
-		DestroyAllObjectsWithTag ("Item");
-		DestroyAllObjectsWithTag ("Weapon");
-		DestroyAllObjectsWithTag ("WeaponStrange");
-		DestroyAllObjectsWithTag ("Boss");
-			
 		yield return null;
 	}
 

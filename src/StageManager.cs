@@ -5,8 +5,8 @@ using UnityEngine;
 public partial class StageManager : MonoBehaviour
 {
     /// <summary>
-    /// Static handle shared by all code; nothing shown assigns it, so it stays null until set
-    /// elsewhere, and a second StageManager would overwrite it.
+    /// Static handle shared by all code; Awake assigns it, so a second StageManager would
+    /// overwrite it.
     /// </summary>
     [NonSerialized]
     public static StageManager Instance;
