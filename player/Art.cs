@@ -33,6 +33,22 @@ public static class Art
 		return go;
 	}
 
+	/// <summary>A prefab with a renderer, as the models are.</summary>
+	public static GameObject PrefabModel(string name)
+	{
+		GameObject go = Engine.Prefab(name);
+		go.AddComponent<MeshRenderer>().material = Material(name);
+		return go;
+	}
+
+	/// <summary>An AudioClipPlus array as the game's scripts play them: every entry set.</summary>
+	public static AudioClipPlus[] Sounds(string name, int count)
+	{
+		AudioClipPlus[] sounds = new AudioClipPlus[count];
+		for (int i = 0; i < count; i++) sounds[i] = new AudioClipPlus { audio = Sound(name + i) };
+		return sounds;
+	}
+
 	/// <summary>Animation clips by name; clips whose name says idle, walk, run or talk loop.</summary>
 	public static Animation Clips(GameObject go, params string[] names)
 	{
@@ -76,6 +92,29 @@ public static class Art
 		tg.screenAnchorPoint = new ScreenAnchor();
 		tg.textureRelativePosition = new TextureAnchor();
 		tg.border = new Borders();
+		return tg;
+	}
+
+	/// <summary>A layout record placed on the screen: the point <paramref name="at"/> of the texture sits at the same
+	/// point of the screen, moved by the margins.</summary>
+	public static TextureGUI TextureGUI(string name, Transform parent, bool active, float width, float height, TextureGUI.Point at, float marginX, float marginY)
+	{
+		TextureGUI tg = TextureGUI(name, parent, active, width, height, false, marginX, marginY);
+		tg.textureAnchorPoint = at;
+		tg.screenAnchorPoint.anchorPoint = (ScreenAnchor.Point)at;
+		return tg;
+	}
+
+	/// <summary>A layout record placed against another: the point <paramref name="at"/> of the texture sits at the same
+	/// point of <paramref name="on"/>, sized and moved by fractions of it.</summary>
+	public static TextureGUI TextureGUI(string name, Transform parent, bool active, float width, float height, bool square, TextureGUI on, TextureGUI.Point at, float marginX, float marginY)
+	{
+		TextureGUI tg = TextureGUI(name, parent, active, width, height, square, marginX, marginY);
+		tg.textureAnchorPoint = at;
+		tg.textureRelativePosition.texture = on.texture;
+		tg.textureRelativePosition.textureAnchorPoint = (TextureAnchor.Point)at;
+		tg.sizeRelativeTexture = true;
+		tg.marginRelativeTexture = true;
 		return tg;
 	}
 

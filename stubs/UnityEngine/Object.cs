@@ -61,7 +61,8 @@ namespace UnityEngine
 
 		public static Object Instantiate(Object original)
 		{
-			GameObject source = original is Component c ? c.gameObject : (GameObject)original;
+			GameObject source = original is Component c ? c.gameObject : original as GameObject;
+			if (ReferenceEquals(source, null)) return Instantiate(original, Vector3.zero, Quaternion.identity);
 			return Instantiate(original, source.transform.position, source.transform.rotation);
 		}
 
