@@ -6,23 +6,131 @@ public static class ItemPrefabs
 	/// <summary>The 16 items the plane drops (Professor.itemsPrefab).</summary>
 	public static GameObject[] Items()
 	{
-		return new GameObject[16];
+		string[] names = { "apple", "burger", "chicken", "chocolat", "clock", "dumbbell", "glove", "helmet", "hourglass", "icecream", "muffin",
+			"pie", "roller", "shoe", "watermelon", "wingedShoe" };
+		GameObject[] items = new GameObject[names.Length];
+		for (int i = 0; i < names.Length; i++) items[i] = Pickup(names[i], "Item");
+		return items;
 	}
 
 	/// <summary>The 18 weapons the plane drops (Professor.weaponsPrefab): 14 main weapons, then bombs, mine, spring, decoy.</summary>
 	public static GameObject[] Weapons()
 	{
-		return new GameObject[18];
+		string[] names = { "umbrella", "baseballBat", "swordWood", "sword", "katana", "shovel", "guitar", "hammerWood", "hammer", "mace",
+			"crossbow", "sniper", "gatling", "bazooka", "bombs", "mine", "spring", "decoy" };
+		GameObject[] weapons = new GameObject[names.Length];
+		for (int i = 0; i < names.Length; i++) weapons[i] = Pickup(names[i], "Weapon");
+		return weapons;
 	}
 
 	/// <summary>The ufo rocket launcher the plane leaves at the heliport.</summary>
 	public static GameObject RocketLauncher()
 	{
-		return Engine.Prefab("ufoRocketLauncher");
+		return Pickup("ufoRocketLauncher", "Weapon");
+	}
+
+	/// <summary>A pickup: Item.Action picks its effect by the clone's name and its kind by the tag.</summary>
+	private static GameObject Pickup(string name, string tag)
+	{
+		GameObject pickup = Art.PrefabModel(name);
+		pickup.tag = tag;
+		pickup.layer = LayerMask.NameToLayer("Item");
+		SphereCollider trigger = pickup.AddComponent<SphereCollider>();
+		trigger.isTrigger = true;
+		trigger.radius = 0.3f;
+		Item item = pickup.AddComponent<Item>();
+		item.itemPlaneEffectPrefab = Art.PrefabModel("itemPlane");
+		item.itemPlaneEffectPrefab.transform.localScale = new Vector3(0f, 1f, 0f);
+		item.maxScaleSize = 0.5f;
+		item.scaleTime = 0.3f;
+		item.audioGet = Art.Sounds(name + "Get", 1);
+		return pickup;
+	}
+
+	/// <summary>What Weapon.AttackSecondary drops, by secondary weapon id: 0 bomb, 1 spring, 2 decoy, 3 mine.</summary>
+	public static GameObject Secondary(int id)
+	{
+		if (id == 0)
+		{
+			// Explosions set off other bombs by the name bomb(Clone) on the Weapon layer. The collider stays below the
+			// blast's line of sight, which starts 0.2 above the bomb.
+			GameObject bomb = Placed("bomb", "Weapon");
+			SphereCollider body = bomb.AddComponent<SphereCollider>();
+			body.radius = 0.08f;
+			body.center = new Vector3(0f, 0.08f, 0f);
+			Smoke(bomb, 2.25f);
+			Bomb b = bomb.AddComponent<Bomb>();
+			b.damage = 60f;
+			b.radius = 3f;
+			b.explosionPrefab = Explosion();
+			return bomb;
+		}
+		if (id == 1)
+		{
+			GameObject spring = Placed("spring", "Weapon");
+			Art.Clips(Art.Model("springBase", spring.transform, Vector3.zero, 1), "compressed", "release");
+			spring.AddComponent<Spring>();
+			return spring;
+		}
+		if (id == 2)
+		{
+			// Enemies are lured to the body's collider on the WeaponStrange layer, which they must see first on
+			// their line to it; it stands above the blast's own line of sight.
+			GameObject decoy = Placed("decoy", "WeaponStrange");
+			GameObject body = Art.Object("decoyBody", decoy.transform, new Vector3(0f, 0.5f, 0f));
+			body.tag = "WeaponStrange";
+			body.layer = decoy.layer;
+			body.AddComponent<SphereCollider>().radius = 0.25f;
+			Smoke(decoy, 4.5f);
+			Dummy dummy = decoy.AddComponent<Dummy>();
+			dummy.damage = 40f;
+			dummy.radius = 2f;
+			dummy.explosionPrefab = Explosion();
+			return decoy;
+		}
+		GameObject mine = Placed("mine", "Weapon");
+		Mine m = mine.AddComponent<Mine>();
+		m.damage = 60f;
+		m.radius = 3f;
+		m.explosionPrefab = Explosion();
+		return mine;
+	}
+
+	private static GameObject Placed(string name, string tagAndLayer)
+	{
+		GameObject go = Art.PrefabModel(name);
+		go.tag = tagAndLayer;
+		go.layer = LayerMask.NameToLayer(tagAndLayer);
+		return go;
+	}
+
+	/// <summary>The smoke whose duration times the bomb and the decoy.</summary>
+	private static void Smoke(GameObject parent, float duration)
+	{
+		Art.Object("smoke", parent.transform).AddComponent<ParticleSystem>().duration = duration;
+	}
+
+	/// <summary>A projectile that Projectile's hit code knows by name; rockets explode and sound in flight.</summary>
+	public static GameObject Projectile(string name)
+	{
+		GameObject shot = Art.PrefabModel(name);
+		Projectile projectile = shot.AddComponent<Projectile>();
+		projectile.trailMaterial = Art.Material(name + "Trail");
+		if (name.Contains("Rocket"))
+		{
+			shot.AddComponent<AudioSource>().clip = Art.Sound(name);
+			projectile.explosionPrefab = Explosion();
+		}
+		return shot;
 	}
 
 	public static GameObject Explosion()
 	{
-		return Engine.Prefab("explosion");
+		GameObject explosion = Engine.Prefab("explosion");
+		explosion.AddComponent<ParticleSystem>();
+		explosion.AddComponent<AudioSource>();
+		Explosion e = explosion.AddComponent<Explosion>();
+		for (int i = 0; i < e.audioExplosions.Length; i++) e.audioExplosions[i] = Art.Sound("explosion" + i);
+		return explosion;
 	}
 }

@@ -190,9 +190,8 @@ public class CinematicActions : MonoBehaviour
 		Vector3 posVel = new Vector3 ();
 		Vector3 rotVel = new Vector3 ();
 		movingPlane = true;
-		// The exit test compares the x rotation angle with the x position target, so the loop
-		// stops only when those two values happen to agree within 0.01 or movingPlane is cleared.
-		while (movingPlane && !Approximately (transform.rotation.eulerAngles.x, endPosition.x)) {
+		// Only the x axis decides when the move ends, as in MoveCharacterTo.
+		while (movingPlane && !Approximately (transform.position.x, endPosition.x)) {
 			float xc3 = Mathf.SmoothDampAngle (transform.position.x, endPosition.x, ref posVel.x, time);
 			var positionX = transform.position;
 			positionX.x = xc3;
@@ -235,8 +234,8 @@ public class CinematicActions : MonoBehaviour
 		Vector3 posVel = new Vector3 ();
 		Vector3 rotVel = new Vector3 ();
 		movingPlane = true;
-		// The exit test compares the y rotation angle with the y position target.
-		while (movingPlane && !Approximately (transform.rotation.eulerAngles.y, endPosition.y)) {
+		// Here the y axis decides when the move ends.
+		while (movingPlane && !Approximately (transform.position.y, endPosition.y)) {
 			float xc5 = Mathf.SmoothDampAngle (transform.position.x, endPosition.x, ref posVel.x, time);
 			var positionX = transform.position;
 			positionX.x = xc5;

@@ -200,6 +200,7 @@ public class GUIManager : MonoBehaviour {
 	{
 		joystickBackgound.texture.gameObject.SetActiveRecursively(true);
 		buttonBackground.texture.gameObject.SetActiveRecursively(true);
+		buttonBackground.texture.gameObject.active = false;
 		areaLifeBar.texture.gameObject.SetActiveRecursively(true);
 		areaLifeBar.texture.gameObject.active = false;
 		areaChargeBar.texture.gameObject.SetActiveRecursively(true);

@@ -362,7 +362,8 @@ public class Ufo : MonoBehaviour {
 						Vector3 scaleWithZ = this.spawnInstance.transform.localScale;
 						scaleWithZ.z = scaleForZ;
 						this.spawnInstance.transform.localScale = scaleWithZ;
-						if (Approximately(spawnInstance.transform.position.y, hit.point.y + spawnShiftY))
+						// The landing height is the one the drop heads for: 2.5 times spawnShiftY for a special enemy.
+						if (Approximately(spawnInstance.transform.position.y, hit.point.y + spawnShiftY * (state == 0 ? 1f : 2.5f)))
 						{
 							UnityEngine.Object.Destroy(this.areaBlockerInstance);
 							this.initialBlocked = false;

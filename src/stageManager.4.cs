@@ -736,7 +736,7 @@ public partial class StageManager : MonoBehaviour
 				}
 				if (line == 10 && lastDialogueLine != line)
 				{
-					katyCinematics.animation.CrossFade("Talk");
+					katyCinematicsInstance.animation.CrossFade("Talk");
 				}
 			}
 		}

@@ -118,6 +118,8 @@ namespace UnityEngine
 		public CollisionFlags Move(Vector3 motion)
 		{
 			Vector3 p = transform.position + motion;
+			Vector3 offset = WorldCenter - transform.position;
+			p = Physics.KeepOut(p + offset, radius, height / 2f, gameObject) - offset;
 			grounded = false;
 			float ground;
 			if (Physics.GroundBelow(p + new Vector3(0f, height, 0f), height * 2f, gameObject, out ground) && p.y <= ground + 0.01f)
@@ -200,6 +202,27 @@ namespace UnityEngine
 			if (!Cast(from, Vector3.down, out hit, distance, mask, self)) return false;
 			height = hit.point.y;
 			return true;
+		}
+
+		/// <summary>A standing body's centre moved sideways out of the solid colliders it would enter, as Unity keeps a
+		/// character controller out of them: not triggers, its own, or what it can step on (up to 0.3 above its feet).</summary>
+		internal static Vector3 KeepOut(Vector3 centre, float radius, float halfHeight, GameObject self)
+		{
+			foreach (Collider c in All())
+			{
+				if (c.isTrigger || c.transform.root == self.transform.root) continue;
+				Vector3 q = c.ClosestPoint(centre);
+				if (q.y < centre.y - halfHeight + 0.3f || q.y > centre.y + halfHeight) continue;
+				Vector3 away = new Vector3(centre.x - q.x, 0f, centre.z - q.z);
+				float depth = radius - away.magnitude;
+				if (away.sqrMagnitude < 1e-8f)
+				{
+					away = new Vector3(centre.x - c.WorldCenter.x, 0f, centre.z - c.WorldCenter.z);
+					depth = radius + c.WorldRadius - away.magnitude;
+				}
+				if (depth > 0f) centre = centre + away.normalized * depth;
+			}
+			return centre;
 		}
 
 		private static bool Cast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float distance, int layerMask, GameObject self)

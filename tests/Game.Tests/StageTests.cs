@@ -1,0 +1,177 @@
+using System;
+using UnityEngine;
+using Xunit;
+
+/// <summary>The stages (scenes 1 to 4) as a player reaches them from the menu: the intro, the advice, the pause, the
+/// saves and Continue, and the end of the story.</summary>
+[Collection("engine")]
+public class StageTests
+{
+	private static void Run(params string[] lines)
+	{
+		foreach (string line in lines) Driver.Run(line);
+	}
+
+	private static bool Shows(string text)
+	{
+		return Array.Exists(Driver.Screen(), line => line.Contains(text));
+	}
+
+	/// <summary>New Game, Story, Katy, Play: stage 1 loads and its camera moves play up to the dialogue.</summary>
+	private static void NewStory()
+	{
+		Run("wait 1", "tap newGameButton", "wait 1", "tap storyMode", "wait 1", "tap katyArea", "wait 1", "tap play", "wait 7");
+	}
+
+	/// <summary>Continue from the menu with this save; the stage's own start runs.</summary>
+	private static void Continue(int stage, int seenCinematic, int progress)
+	{
+		Fresh.Start(("currentStage", stage), ("seenCinematic", seenCinematic), ("currentProgress", progress), ("currentCharacter", 1),
+			("currentWeapon", 7), ("UnlockStages", 3));
+		Run("wait 1", "tap continueButton", "wait 8");
+	}
+
+	/// <summary>Taps the forward button page by page until the dialogue ends; returns the number of pages.</summary>
+	private static int PageThrough()
+	{
+		int pages = 0;
+		for (int i = 0; i < 60 && GUIManager.Instance.displayingDialogue; i++)
+		{
+			if (Shows("texture fowardButton")) pages++;
+			Run("tap fowardButton", "wait 0.5");
+		}
+		return pages;
+	}
+
+	[Fact]
+	public void NewStoryPlaysTheIntroThenStartsPlay()
+	{
+		Fresh.Start(("UnlockStages", 3));
+		NewStory();
+		Assert.True(Shows("\"Hello Katy! \"") && Shows("texture dialoguePortrait [24, 46, 118 x 118] duncanPortrait"));
+		Run("tap fowardButton", "tap fowardButton", "tap fowardButton", "tap fowardButton", "wait 2");
+		// Line 4: the professor's plane comes down to the heliport, and its move ends there.
+		CinematicActions plane = GameObject.Find("avionProfesorCinematics").GetComponent<CinematicActions>();
+		Assert.False(plane.movingPlane);
+		Assert.True(Vector3.Distance(plane.transform.position, new Vector3(-4f, 0.05f, -0.9f)) < 0.02f);
+		Assert.Equal(5, PageThrough());
+		Run("wait 4");
+		Assert.True(StageManager.Instance.gameModeStory && !GameManager.Instance.showingAdvice);
+		foreach (string shown in new[] { "lifeBarFill", "rocketBarFill", "JoystickC1", "buttonA", "buttonB", "pauseButton", "katyPlay(Clone)" })
+			Assert.True(Shows(shown), shown);
+		Assert.Equal(3, PlayerPrefs.GetInt("UnlockStages"));
+		Assert.Equal(0, Engine.ErrorCount);
+	}
+
+	[Fact]
+	public void TheIntroSpeaksSpanishWhenLangSaysSpanish()
+	{
+		string lang = Environment.GetEnvironmentVariable("LANG");
+		Environment.SetEnvironmentVariable("LANG", "es_ES.UTF-8");
+		try
+		{
+			Fresh.Start(("UnlockStages", 3));
+			NewStory();
+			Assert.True(Shows("\"¡Hola Katy! \""));
+		}
+		finally
+		{
+			Environment.SetEnvironmentVariable("LANG", lang);
+		}
+	}
+
+	[Fact]
+	public void TheFirstAdviceStopsTimeAndHidesTheControlsUntilItsLastPage()
+	{
+		Fresh.Start();
+		NewStory();
+		PageThrough();
+		Run("wait 4");
+		Assert.True(GameManager.Instance.showingAdvice && Shows("Press the red button"));
+		Assert.False(Shows("JoystickC1") || Shows("buttonA"));
+		float time = Time.time;
+		Run("wait 1");
+		Assert.True(Time.time - time < 0.001f);
+		PageThrough();
+		Assert.Equal(1f, Time.timeScale);
+		Assert.True(Shows("JoystickC1") && Shows("buttonA") && !Shows("buttonBackground"));
+		Assert.Equal(0, Engine.ErrorCount);
+	}
+
+	[Fact]
+	public void PauseStopsTimeAndMusicAndExitSavesAndReturnsToTheMenu()
+	{
+		Fresh.Start(("UnlockStages", 3));
+		NewStory();
+		PageThrough();
+		Run("wait 4", "tap pauseButton");
+		Assert.True(GameManager.Instance.pause && Time.timeScale < 0.001f && Shows("pauseResume") && Shows("pauseExit"));
+		Assert.False(StageManager.Instance.audioSource.isPlaying);
+		Run("tap pauseResume");
+		Assert.True(!GameManager.Instance.pause && Time.timeScale == 1f && StageManager.Instance.audioSource.isPlaying);
+		Assert.False(Shows("pauseResume"));
+		System.IO.TextWriter console = Console.Out;
+		System.IO.StringWriter printed = new System.IO.StringWriter();
+		Console.SetOut(printed);
+		Run("key Escape", "tap pauseExit");
+		Console.SetOut(console);
+		Assert.True(GameManager.Instance.pause && printed.ToString().Contains("phone: showDialog(ExitToMenu, GameManager, OnExitToMenu)"));
+		Run("answer GameManager OnExitToMenu yes", "wait 2");
+		Assert.Equal(0, Application.loadedLevel);
+		Assert.True(Shows("continueButton"));
+		Assert.Equal(1, PlayerPrefs.GetInt("currentStage"));
+		Assert.Equal(1, PlayerPrefs.GetInt("seenCinematic"));
+		Assert.Equal(0, Engine.ErrorCount);
+	}
+
+	[Fact]
+	public void ContinueResumesTheBossWithTheSavedCharacterAndWeaponAndSavesThemAgain()
+	{
+		Continue(2, 1, 3);
+		Assert.Equal(2, Application.loadedLevel);
+		Assert.True(StageManager.Instance.gameModeBoss && Shows("bossLifeBarFill") && Shows("duncanPlay(Clone)"));
+		Assert.Equal(7, Weapon.Instance.activeWeaponID);
+		Run("key Escape", "tap pauseExit", "answer GameManager OnExitToMenu yes", "wait 2");
+		Assert.Equal(new[] { 2, 1, 3, 1, 7 }, Array.ConvertAll(new[] { "currentStage", "seenCinematic", "currentProgress", "currentCharacter", "currentWeapon" }, PlayerPrefs.GetInt));
+		Assert.Equal(0, Engine.ErrorCount);
+	}
+
+	[Fact]
+	public void ContinueResumesTheStoryWithTheUfoHitsSaved()
+	{
+		Continue(3, 1, 2);
+		Assert.True(StageManager.Instance.gameModeStory && Shows("duncanPlay(Clone)"));
+		Assert.Equal(2, Ufo.Instance.hits);
+		Assert.Equal(0, Engine.ErrorCount);
+	}
+
+	[Theory]
+	[InlineData(2)]
+	[InlineData(3)]
+	[InlineData(4)]
+	public void EachStagePlaysItsIntroThenItsStory(int stage)
+	{
+		Continue(stage, 0, 0);
+		Assert.Equal(stage, StageManager.Instance.stage);
+		Assert.True(PageThrough() >= 6);
+		Run("wait 4");
+		Assert.True(StageManager.Instance.gameModeStory && Shows("lifeBarFill"));
+		Assert.Equal(0, Engine.ErrorCount);
+	}
+
+	[Fact]
+	public void TheEndOfStage4UnlocksEverySurvivalStageAndReturnsToTheMenu()
+	{
+		Continue(4, 1, 3);
+		BossIA boss = GameObject.Find("boss").GetComponent<BossIA>();
+		boss.Damage(100000, boss.transform.position, 0f);
+		Run("wait 8");
+		Assert.Equal(2, StageManager.Instance.currentCinematic);
+		PageThrough();
+		Run("wait 3");
+		Assert.Equal(0, Application.loadedLevel);
+		Assert.Equal(4, PlayerPrefs.GetInt("UnlockStages"));
+		Assert.Equal(4, GameManager.Instance.unlockStages);
+		Assert.Equal(0, Engine.ErrorCount);
+	}
+}
