@@ -8,7 +8,7 @@ public static class EnemyPrefabs
 	/// 8 to 10 shoot.</summary>
 	private static readonly float[,] stats = {
 		{ 55, 12, 1f, 5, 3 }, { 70, 12, 0.9f, 8, 3 }, { 80, 15, 1f, 10, 3 }, { 100, 20, 0.8f, 12, 3 }, { 70, 14, 1.2f, 10, 3 },
-		{ 90, 16, 1f, 14, 3 }, { 80, 18, 1.4f, 15, 3 }, { 50, 8, 1f, 10, 5 }, { 50, 14, 0.9f, 12, 7 }, { 60, 20, 0.8f, 15, 5 } };
+		{ 90, 16, 1f, 14, 3 }, { 80, 18, 1.4f, 15, 3 }, { 50, 6, 1f, 10, 5 }, { 50, 10, 0.9f, 12, 7 }, { 60, 15, 0.8f, 15, 5 } };
 
 	private static readonly string[] projectiles = { "crossbowArrowEnemy", "sniperBulletEnemy", "bazookaRocketEnemy" };
 
@@ -81,6 +81,8 @@ public static class EnemyPrefabs
 			ia.accessories = new GameObject[] { gun };
 			ia.distanceWeaponProjectile = Shot(projectiles[type - 8], type == 10 ? 4f : type == 9 ? 12f : 6f);
 			ia.shootError = 0.1f;
+			ia.attackLowSpeed = 0.5f;
+			ia.attackHighSpeed = 0.7f;
 		}
 		ia.audioDamageNear = Art.Sounds("enemyDamageNear", 7);
 		ia.audioDamageFar = Art.Sounds("enemyDamageFar", 6);
@@ -123,9 +125,10 @@ public static class EnemyPrefabs
 	{
 		GameObject ufo = Engine.Prefab("ufo");
 		ufo.layer = LayerMask.NameToLayer("Ufo");
-		GameObject body = Art.Model("body", ufo.transform, new Vector3(0f, 0.6f, 0f), 1);
+		GameObject body = Art.Model("saucer", ufo.transform, new Vector3(0f, 0.6f, 0f), 1);
 		body.layer = ufo.layer;
 		body.AddComponent<SphereCollider>().radius = 0.5f;
+		// What the missile homes on (Missile.Fire).
 		Art.Object("eyesPosition", ufo.transform, new Vector3(0f, 0.6f, 0f));
 		ufo.AddComponent<NavMeshAgent>().speed = 2f;
 
@@ -196,13 +199,14 @@ public static class EnemyPrefabs
 
 		BossIA ia = boss.AddComponent<BossIA>();
 		ia.enemyType = stage;
-		ia.hpMax = 800 + 200 * stage;
+		ia.hpMax = 400 + 200 * stage;
 		ia.str = 6 + 2 * stage;
 		ia.attackLowSpeed = 0.4f;
 		ia.attackHighSpeed = 0.6f;
-		ia.rangeOfSight = stage == 4 ? 20f : 8f;
+		// The cannons of stage 4 reach the whole arena.
+		ia.rangeOfSight = stage == 4 ? 30f : 8f;
 		ia.angleOfSight = 180f;
-		ia.attackFarDistance = stage == 4 ? 20f : 4f;
+		ia.attackFarDistance = stage == 4 ? 30f : 4f;
 		ia.maxNearAttacksBeforeFall = 5;
 		ia.maxBurstBeforeFall = 2;
 		ia.shootCoolTime = 5f;

@@ -52,12 +52,9 @@ public static class ItemPrefabs
 	{
 		if (id == 0)
 		{
-			// Explosions set off other bombs by the name bomb(Clone) on the Weapon layer. The collider stays below the
-			// blast's line of sight, which starts 0.2 above the bomb.
-			GameObject bomb = Placed("bomb", "Weapon");
-			SphereCollider body = bomb.AddComponent<SphereCollider>();
-			body.radius = 0.08f;
-			body.center = new Vector3(0f, 0.08f, 0f);
+			// Explosions set off other bombs they see, by the name bomb(Clone) on the Weapon layer, along a line 0.2
+			// above the ground.
+			GameObject bomb = Placed("bomb", "Weapon", 0.15f);
 			Smoke(bomb, 2.25f);
 			Bomb b = bomb.AddComponent<Bomb>();
 			b.damage = 60f;
@@ -67,20 +64,15 @@ public static class ItemPrefabs
 		}
 		if (id == 1)
 		{
-			GameObject spring = Placed("spring", "Weapon");
+			GameObject spring = Placed("springArmed", "Weapon", 0f);
 			Art.Clips(Art.Model("springBase", spring.transform, Vector3.zero, 1), "compressed", "release");
 			spring.AddComponent<Spring>();
 			return spring;
 		}
 		if (id == 2)
 		{
-			// Enemies are lured to the body's collider on the WeaponStrange layer, which they must see first on
-			// their line to it; it stands above the blast's own line of sight.
-			GameObject decoy = Placed("decoy", "WeaponStrange");
-			GameObject body = Art.Object("decoyBody", decoy.transform, new Vector3(0f, 0.5f, 0f));
-			body.tag = "WeaponStrange";
-			body.layer = decoy.layer;
-			body.AddComponent<SphereCollider>().radius = 0.25f;
+			// Enemies are lured to the WeaponStrange layer when their line of sight to it meets its tag first.
+			GameObject decoy = Placed("decoyArmed", "WeaponStrange", 0.35f);
 			Smoke(decoy, 4.5f);
 			Dummy dummy = decoy.AddComponent<Dummy>();
 			dummy.damage = 40f;
@@ -88,7 +80,7 @@ public static class ItemPrefabs
 			dummy.explosionPrefab = Explosion();
 			return decoy;
 		}
-		GameObject mine = Placed("mine", "Weapon");
+		GameObject mine = Placed("mineArmed", "Weapon", 0f);
 		Mine m = mine.AddComponent<Mine>();
 		m.damage = 60f;
 		m.radius = 3f;
@@ -96,11 +88,19 @@ public static class ItemPrefabs
 		return mine;
 	}
 
-	private static GameObject Placed(string name, string tagAndLayer)
+	/// <summary>A secondary weapon set on the ground, with a body of that radius round its foot (none at 0): the lines
+	/// to it end at its pivot or 0.2 above.</summary>
+	private static GameObject Placed(string name, string tagAndLayer, float radius)
 	{
 		GameObject go = Art.PrefabModel(name);
 		go.tag = tagAndLayer;
 		go.layer = LayerMask.NameToLayer(tagAndLayer);
+		if (radius > 0f)
+		{
+			SphereCollider body = go.AddComponent<SphereCollider>();
+			body.radius = radius;
+			body.center = new Vector3(0f, radius * 0.5f, 0f);
+		}
 		return go;
 	}
 

@@ -221,7 +221,7 @@ namespace UnityEngine
 					return;
 				}
 				object y = co.routine.Current;
-				if (y is Coroutine nested && nested.done) continue;
+				// Every yield waits for the next frame at least, as in Unity: a coroutine that has already ended too.
 				co.waitingFor = y;
 				co.resumeFrame = Time.frameCount + 1;
 				if (y is WaitForSeconds w) co.wakeTime = Time.time + w.seconds;

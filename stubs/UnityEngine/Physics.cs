@@ -24,14 +24,15 @@ namespace UnityEngine
 			return d.magnitude <= r ? p : c + d.normalized * r;
 		}
 
-		/// <summary>Distance along the ray to the collider, or -1.</summary>
+		/// <summary>Distance along the ray to the collider, or -1. As in Unity, a ray that starts inside a collider does not
+		/// see it (one that starts on its surface does).</summary>
 		internal virtual float Intersect(Vector3 origin, Vector3 direction)
 		{
 			Vector3 oc = origin - WorldCenter;
 			float r = WorldRadius;
 			float b = Vector3.Dot(oc, direction);
 			float c = Vector3.Dot(oc, oc) - r * r;
-			if (c <= 0f) return 0f;
+			if (c <= 0f) return c < -0.001f * r ? -1f : 0f;
 			float disc = b * b - c;
 			if (disc < 0f || b > 0f) return -1f;
 			return -b - Mathf.Sqrt(disc);
@@ -101,7 +102,7 @@ namespace UnityEngine
 				far = Mathf.Min(far, Mathf.Max(t1, t2));
 			}
 			if (near > far || far < 0f) return -1f;
-			return Mathf.Max(near, 0f);
+			return near < -0.001f ? -1f : Mathf.Max(near, 0f);
 		}
 	}
 
