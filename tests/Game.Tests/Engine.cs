@@ -17,4 +17,27 @@ public static class Fresh
 		PlayerPrefs.Save();
 		Driver.Start();
 	}
+
+	/// <summary>Runs the input lines and returns what they printed (the phone's dialogs among it).</summary>
+	public static string Run(params string[] lines)
+	{
+		TextWriter console = Console.Out;
+		StringWriter printed = new StringWriter();
+		Console.SetOut(printed);
+		try
+		{
+			foreach (string line in lines) Driver.Run(line);
+		}
+		finally
+		{
+			Console.SetOut(console);
+		}
+		return printed.ToString();
+	}
+
+	/// <summary>Whether a line of the screen holds that text.</summary>
+	public static bool Shows(string text)
+	{
+		return Array.Exists(Driver.Screen(), line => line.Contains(text));
+	}
 }

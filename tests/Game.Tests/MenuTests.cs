@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -7,21 +6,9 @@ using Xunit;
 [Collection("engine")]
 public class MenuTests
 {
-	/// <summary>Runs the input lines and returns what they printed (the phone's dialogs among it).</summary>
 	private static string Run(params string[] lines)
 	{
-		TextWriter console = Console.Out;
-		StringWriter printed = new StringWriter();
-		Console.SetOut(printed);
-		try
-		{
-			foreach (string line in lines) Driver.Run(line);
-		}
-		finally
-		{
-			Console.SetOut(console);
-		}
-		return printed.ToString();
+		return Fresh.Run(lines);
 	}
 
 	/// <summary>Runs frames until the menu has loaded another level (at most 3 s), and no further, so that no stage runs.</summary>
@@ -32,7 +19,7 @@ public class MenuTests
 
 	private static bool Shows(string name)
 	{
-		return Array.Exists(Driver.Screen(), line => line.StartsWith("texture " + name + " ["));
+		return Fresh.Shows("texture " + name + " [");
 	}
 
 	[Fact]

@@ -7,14 +7,14 @@ using Xunit;
 [Collection("engine")]
 public class StageTests
 {
-	private static void Run(params string[] lines)
+	private static string Run(params string[] lines)
 	{
-		foreach (string line in lines) Driver.Run(line);
+		return Fresh.Run(lines);
 	}
 
 	private static bool Shows(string text)
 	{
-		return Array.Exists(Driver.Screen(), line => line.Contains(text));
+		return Fresh.Shows(text);
 	}
 
 	/// <summary>New Game, Story, Katy, Play: stage 1 loads and its camera moves play up to the dialogue.</summary>
@@ -110,12 +110,8 @@ public class StageTests
 		Run("tap pauseResume");
 		Assert.True(!GameManager.Instance.pause && Time.timeScale == 1f && StageManager.Instance.audioSource.isPlaying);
 		Assert.False(Shows("pauseResume"));
-		System.IO.TextWriter console = Console.Out;
-		System.IO.StringWriter printed = new System.IO.StringWriter();
-		Console.SetOut(printed);
-		Run("key Escape", "tap pauseExit");
-		Console.SetOut(console);
-		Assert.True(GameManager.Instance.pause && printed.ToString().Contains("phone: showDialog(ExitToMenu, GameManager, OnExitToMenu)"));
+		string printed = Run("key Escape", "tap pauseExit");
+		Assert.True(GameManager.Instance.pause && printed.Contains("phone: showDialog(ExitToMenu, GameManager, OnExitToMenu)"));
 		Run("answer GameManager OnExitToMenu yes", "wait 2");
 		Assert.Equal(0, Application.loadedLevel);
 		Assert.True(Shows("continueButton"));

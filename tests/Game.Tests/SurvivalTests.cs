@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -8,20 +7,14 @@ using Xunit;
 [Collection("engine")]
 public class SurvivalTests
 {
-	/// <summary>Runs the input lines and returns what they printed (the phone's dialogs among it).</summary>
 	private static string Printed(params string[] lines)
 	{
-		TextWriter console = Console.Out;
-		StringWriter printed = new StringWriter();
-		Console.SetOut(printed);
-		foreach (string line in lines) Driver.Run(line);
-		Console.SetOut(console);
-		return printed.ToString();
+		return Fresh.Run(lines);
 	}
 
 	private static bool Shows(string text)
 	{
-		return Array.Exists(Driver.Screen(), line => line.Contains(text));
+		return Fresh.Shows(text);
 	}
 
 	/// <summary>New Game, Survival: the stage choice, at stage 1.</summary>
