@@ -79,6 +79,10 @@ public static class StageScene
 		manager.avionProfesorCinematics = Actor("avionProfesorCinematics", bubble);
 		manager.ufoCinematics = Actor("ufoCinematics", bubble, "tpose", "talk");
 		manager.kingMoonstarCinematics = Actor("kingMoonstarCinematics", bubble, "tpose", "walk");
+		// The king's bubble stands ready in his prefab: stage 3's ending sets it to cinematic mode without raising it.
+		CinematicActions king = manager.kingMoonstarCinematics.GetComponent<CinematicActions>();
+		king.enemyBubbleInstance = Art.Model("enemyBubble", king.transform, Vector3.zero, 1);
+		king.enemyBubbleInstance.AddComponent<EnemyBubble>().target = king.transform;
 		manager.princessCinematics = Actor("princessCinematics", bubble, "idle", "talk", "goingOut");
 		manager.bossCinematics = Actor("bossCinematics", bubble, "idle", "onGround");
 		return manager;

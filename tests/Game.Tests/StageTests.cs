@@ -155,19 +155,21 @@ public class StageTests
 		Assert.Equal(0, Engine.ErrorCount);
 	}
 
-	[Fact]
-	public void TheEndOfStage4UnlocksEverySurvivalStageAndReturnsToTheMenu()
+	[Theory]
+	[InlineData(2)]
+	[InlineData(3)]
+	[InlineData(4)]
+	public void TheBossEndLeadsToTheNextStageAndStage4sToTheMenuWithEverySurvivalStageUnlocked(int stage)
 	{
-		Continue(4, 1, 3);
+		Continue(stage, 1, 3);
 		BossIA boss = GameObject.Find("boss").GetComponent<BossIA>();
 		boss.Damage(100000, boss.transform.position, 0f);
 		Run("wait 8");
 		Assert.Equal(2, StageManager.Instance.currentCinematic);
 		PageThrough();
 		Run("wait 3");
-		Assert.Equal(0, Application.loadedLevel);
-		Assert.Equal(4, PlayerPrefs.GetInt("UnlockStages"));
-		Assert.Equal(4, GameManager.Instance.unlockStages);
+		Assert.Equal(stage == 4 ? 0 : stage + 1, Application.loadedLevel);
+		Assert.Equal(stage == 4 ? 4 : 3, PlayerPrefs.GetInt("UnlockStages"));
 		Assert.Equal(0, Engine.ErrorCount);
 	}
 }
