@@ -34,7 +34,6 @@ namespace UnityEngine
 	{
 		public Color color = Color.white;
 		public Shader shader;
-		public Texture mainTexture;
 		public Vector2 mainTextureOffset;
 
 		public Material(Shader shader)
@@ -345,10 +344,7 @@ namespace UnityEngine
 
 		public bool HitTest(Vector3 screenPosition)
 		{
-			if (!enabled || !gameObject.active) return false;
-			Rect r = GetScreenRect();
-			return screenPosition.x >= r.x && screenPosition.x < r.x + r.width
-				&& screenPosition.y >= r.y && screenPosition.y < r.y + r.height;
+			return enabled && gameObject.active && GetScreenRect().Contains(screenPosition);
 		}
 
 		internal virtual string Describe()

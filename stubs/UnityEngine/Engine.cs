@@ -20,7 +20,6 @@ namespace UnityEngine
 
 		/// <summary>Exceptions thrown by the game's scripts, which Unity logs and goes on from.</summary>
 		public static int ErrorCount;
-		public static string LastError;
 
 		/// <summary>Empties the scene, the clock and the input, and reads PlayerPrefs again (a fresh start).</summary>
 		public static void Reset()
@@ -183,7 +182,6 @@ namespace UnityEngine
 		internal static void Report(Exception e)
 		{
 			ErrorCount++;
-			LastError = e.ToString();
 			Console.Error.WriteLine("Exception: " + e);
 		}
 

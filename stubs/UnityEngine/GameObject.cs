@@ -82,19 +82,6 @@ namespace UnityEngine
 			return t == null ? null : GetComponent(t);
 		}
 
-		public Component[] GetComponentsInChildren(System.Type type)
-		{
-			List<Component> found = new List<Component>();
-			Collect(type, found);
-			return found.ToArray();
-		}
-
-		private void Collect(System.Type type, List<Component> found)
-		{
-			foreach (Component c in components) if (type.IsInstanceOfType(c) && !c.destroyed) found.Add(c);
-			foreach (Transform child in transform.children) child.gameObject.Collect(type, found);
-		}
-
 		public Component AddComponent(System.Type componentType)
 		{
 			foreach (object attribute in componentType.GetCustomAttributes(typeof(RequireComponent), true))
@@ -169,12 +156,6 @@ namespace UnityEngine
 			List<GameObject> found = new List<GameObject>();
 			foreach (GameObject go in Engine.SceneObjects()) if (go.active && go.tag == tag) found.Add(go);
 			return found.ToArray();
-		}
-
-		public static GameObject FindWithTag(string tag)
-		{
-			foreach (GameObject go in Engine.SceneObjects()) if (go.active && go.tag == tag) return go;
-			return null;
 		}
 	}
 }

@@ -329,7 +329,6 @@ namespace UnityEngine
 	{
 		public float speed = 3.5f;
 		public float acceleration = 8f;
-		public float angularSpeed = 120f;
 		public float stoppingDistance;
 		public bool updateRotation = true;
 		public bool updatePosition = true;

@@ -171,7 +171,6 @@ namespace UnityEngine
 				string value = Unescape(parts[2]);
 				string key = Unescape(parts[0]);
 				if (parts[1] == "int") values[key] = int.Parse(value);
-				else if (parts[1] == "float") values[key] = float.Parse(value, System.Globalization.CultureInfo.InvariantCulture);
 				else values[key] = value;
 			}
 		}
@@ -181,9 +180,8 @@ namespace UnityEngine
 			StringBuilder text = new StringBuilder();
 			foreach (KeyValuePair<string, object> pair in Values)
 			{
-				string kind = pair.Value is int ? "int" : pair.Value is float ? "float" : "string";
-				string value = pair.Value is float f ? f.ToString("R", System.Globalization.CultureInfo.InvariantCulture) : pair.Value.ToString();
-				text.Append(Escape(pair.Key)).Append('\t').Append(kind).Append('\t').Append(Escape(value)).Append('\n');
+				text.Append(Escape(pair.Key)).Append('\t').Append(pair.Value is int ? "int" : "string").Append('\t');
+				text.Append(Escape(pair.Value.ToString())).Append('\n');
 			}
 			File.WriteAllText(FilePath, text.ToString(), Encoding.UTF8);
 		}
@@ -208,10 +206,8 @@ namespace UnityEngine
 		public static bool HasKey(string key) { return Values.ContainsKey(key); }
 		public static void DeleteAll() { Values.Clear(); }
 		public static void SetInt(string key, int value) { Values[key] = value; }
-		public static void SetFloat(string key, float value) { Values[key] = value; }
 		public static void SetString(string key, string value) { Values[key] = value ?? ""; }
 		public static int GetInt(string key) { return Values.TryGetValue(key, out object v) && v is int i ? i : 0; }
-		public static float GetFloat(string key) { return Values.TryGetValue(key, out object v) && v is float f ? f : 0f; }
 		public static string GetString(string key) { return Values.TryGetValue(key, out object v) && v is string s ? s : ""; }
 	}
 
