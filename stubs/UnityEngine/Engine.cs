@@ -273,7 +273,7 @@ namespace UnityEngine
 			obj.destroyed = true;
 		}
 
-		private static IEnumerable<T> Active<T>() where T : Component
+		internal static IEnumerable<T> ActiveComponents<T>() where T : Component
 		{
 			foreach (GameObject go in SceneObjects())
 			{
@@ -282,14 +282,9 @@ namespace UnityEngine
 			}
 		}
 
-		internal static IEnumerable<T> ActiveComponents<T>() where T : Component
-		{
-			return Active<T>();
-		}
-
 		private static void Send(string message)
 		{
-			foreach (MonoBehaviour b in Active<MonoBehaviour>())
+			foreach (MonoBehaviour b in ActiveComponents<MonoBehaviour>())
 				if (b.enabled && b.started && !b.destroyed && b.gameObject.active) Invoke(b, message, null);
 		}
 
@@ -298,7 +293,7 @@ namespace UnityEngine
 		public static void Step()
 		{
 			Time.Advance();
-			foreach (MonoBehaviour b in Active<MonoBehaviour>())
+			foreach (MonoBehaviour b in ActiveComponents<MonoBehaviour>())
 			{
 				if (b.started || !b.awoken || !b.enabled || b.destroyed || !b.gameObject.active) continue;
 				b.started = true;
@@ -307,7 +302,7 @@ namespace UnityEngine
 			Physics.Simulate(Time.deltaTime);
 			Send("Update");
 			RunCoroutines();
-			foreach (Component c in Active<Component>())
+			foreach (Component c in ActiveComponents<Component>())
 				if (!(c is Behaviour bh) || bh.enabled) c.Tick(Time.deltaTime);
 			Send("LateUpdate");
 			Input.EndFrame();
@@ -361,9 +356,9 @@ namespace UnityEngine
 		public static List<string> Render()
 		{
 			List<string> lines = new List<string>();
-			foreach (GUIElement e in Active<GUIElement>())
+			foreach (GUIElement e in ActiveComponents<GUIElement>())
 				if (e.enabled) lines.Add(e.Describe());
-			foreach (Renderer r in Active<Renderer>())
+			foreach (Renderer r in ActiveComponents<Renderer>())
 				if (r.enabled)
 				{
 					Vector3 p = r.transform.position;

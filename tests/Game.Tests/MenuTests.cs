@@ -1,16 +1,12 @@
 using System;
 using UnityEngine;
 using Xunit;
+using static Fresh;
 
 /// <summary>The main menu (scene 0) as a player walks it from the start program.</summary>
 [Collection("engine")]
 public class MenuTests
 {
-	private static string Run(params string[] lines)
-	{
-		return Fresh.Run(lines);
-	}
-
 	/// <summary>Runs frames until the menu has loaded another level (at most 3 s), and no further, so that no stage runs.</summary>
 	private static void UntilLoaded()
 	{

@@ -1,22 +1,13 @@
 using System;
 using UnityEngine;
 using Xunit;
+using static Fresh;
 
 /// <summary>The stages (scenes 1 to 4) as a player reaches them from the menu: the intro, the advice, the pause, the
 /// saves and Continue, and the end of the story.</summary>
 [Collection("engine")]
 public class StageTests
 {
-	private static string Run(params string[] lines)
-	{
-		return Fresh.Run(lines);
-	}
-
-	private static bool Shows(string text)
-	{
-		return Fresh.Shows(text);
-	}
-
 	/// <summary>New Game, Story, Katy, Play: stage 1 loads and its camera moves play up to the dialogue.</summary>
 	private static void NewStory()
 	{

@@ -1,32 +1,23 @@
 using System;
 using UnityEngine;
 using Xunit;
+using static Fresh;
 
 /// <summary>Survival as a player plays it from the menu's stage choice: the HUD and its points, the way back to the stage
 /// choice, and the records named on the phone.</summary>
 [Collection("engine")]
 public class SurvivalTests
 {
-	private static string Printed(params string[] lines)
-	{
-		return Fresh.Run(lines);
-	}
-
-	private static bool Shows(string text)
-	{
-		return Fresh.Shows(text);
-	}
-
 	/// <summary>New Game, Survival: the stage choice, at stage 1.</summary>
 	private static void StageChoice()
 	{
-		Printed("wait 0.5", "tap newGameButton", "wait 0.5", "tap survivalMode", "wait 0.5");
+		Run("wait 0.5", "tap newGameButton", "wait 0.5", "tap survivalMode", "wait 0.5");
 	}
 
 	/// <summary>Select character, Katy, Play: stage 1 in survival, once the shutter has opened.</summary>
 	private static void Play()
 	{
-		Printed("tap selectCharacter", "wait 0.5", "tap katyArea", "tap play", "wait 4");
+		Run("tap selectCharacter", "wait 0.5", "tap katyArea", "tap play", "wait 4");
 	}
 
 	private static void Survival()
@@ -41,14 +32,14 @@ public class SurvivalTests
 	private static int KillOne()
 	{
 		Driver.Run("drag JoystickC1 48 -36 4");
-		for (int i = 0; i < 40 && StageManager.Instance.rocketBarPoints == 0; i++) Printed("tap buttonA", "wait 0.3");
+		for (int i = 0; i < 40 && StageManager.Instance.rocketBarPoints == 0; i++) Run("tap buttonA", "wait 0.3");
 		return (int)StageManager.Instance.rocketBarPoints;
 	}
 
 	/// <summary>Pause, Exit, and the phone's yes: back to the menu; returns what was printed.</summary>
 	private static string Exit()
 	{
-		return Printed("tap pauseButton", "tap pauseExit", "answer GameManager OnExitToMenu yes", "wait 2");
+		return Run("tap pauseButton", "tap pauseExit", "answer GameManager OnExitToMenu yes", "wait 2");
 	}
 
 	[Fact]
@@ -92,11 +83,11 @@ public class SurvivalTests
 		Survival();
 		int points = KillOne();
 		string printed = "";
-		for (int i = 0; i < 60 && Application.loadedLevel != 0; i++) printed += Printed("wait 1");
-		printed += Printed("wait 2");
+		for (int i = 0; i < 60 && Application.loadedLevel != 0; i++) printed += Run("wait 1");
+		printed += Run("wait 2");
 		Assert.Equal(3, GUIMenu.Instance.currentState);
 		Assert.Contains("phone: showInput(NameRecord, GameManager, OnNameRecord)", printed);
-		Printed("answer GameManager OnNameRecord Ann");
+		Run("answer GameManager OnNameRecord Ann");
 		string record = "\"Record: Ann " + points + "\"";
 		Assert.True(Shows(record));
 		PlayerPrefs.Save();
