@@ -46,6 +46,7 @@ public static class CharacterPrefab
 
 		Weapon weapon = player.AddComponent<Weapon>();
 		weapon.bone = hand;
+		weapon.defaultWeapon = character;
 		WeaponStats[] byId = { weapon.umbrella, weapon.baseballBat, weapon.swordWood, weapon.sword, weapon.katana, weapon.shovel,
 			weapon.guitar, weapon.hammerWood, weapon.hammer, weapon.mace, weapon.crossbow, weapon.sniper, weapon.gatling, weapon.bazooka,
 			weapon.ufoRocketLauncher };

@@ -34,8 +34,12 @@ public static class StageScene
 		GUIText fps = Art.GuiText("FPS", null, true);
 		fps.pixelOffset = new Vector2(4f, 470f);
 		fps.gameObject.AddComponent<FPS>();
-		Art.GuiText("TextDebug", null, false).gameObject.AddComponent<TextDebug>().joystick = joystick;
-		Art.GuiText("Debugger", null, false).gameObject.AddComponent<Debugger>();
+		GUIText textDebug = Art.GuiText("TextDebug", null, true);
+		textDebug.pixelOffset = new Vector2(4f, 450f);
+		textDebug.gameObject.AddComponent<TextDebug>().joystick = joystick;
+		GUIText debugger = Art.GuiText("Debugger", null, true);
+		debugger.pixelOffset = new Vector2(4f, 430f);
+		debugger.gameObject.AddComponent<Debugger>();
 	}
 
 	/// <summary>The StageManager: its stage, music, camera clips, start positions, prefabs and cinematic actors. The

@@ -3,6 +3,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Reflection;
 
 namespace UnityEngine
@@ -362,7 +363,7 @@ namespace UnityEngine
 				if (r.enabled)
 				{
 					Vector3 p = r.transform.position;
-					lines.Add(string.Format("{0} ({1:0.0}, {2:0.0}, {3:0.0})", r.gameObject.name, p.x, p.y, p.z));
+					lines.Add(string.Format(CultureInfo.InvariantCulture, "{0} ({1:0.0}, {2:0.0}, {3:0.0})", r.gameObject.name, p.x, p.y, p.z));
 				}
 			return lines;
 		}

@@ -215,7 +215,7 @@ namespace UnityEngine
 	{
 		public static void Log(object message)
 		{
-			Console.WriteLine(message == null ? "Null" : message.ToString());
+			Console.Error.WriteLine(message == null ? "Null" : message.ToString());
 		}
 
 		public static void DrawLine(Vector3 start, Vector3 end, Color color) { }

@@ -43,6 +43,16 @@ public class SurvivalTests
 	}
 
 	[Fact]
+	public void DuncanPlaysWithHisOwnDefaultWeapon()
+	{
+		Fresh.Start(("UnlockStages", 1));
+		StageChoice();
+		Run("tap selectCharacter", "wait 0.5", "tap ducanArea", "tap play", "wait 4");
+		Assert.True(Shows("duncanPlay(Clone)") && Shows("baseballBatHeld(Clone)") && !Shows("umbrellaHeld(Clone)"));
+		Assert.Equal(0, Engine.ErrorCount);
+	}
+
+	[Fact]
 	public void SurvivalDropsEnemiesAndPickupsByItsOddsAndCountsThePointsOfTheFallen()
 	{
 		Survival();
