@@ -14,10 +14,11 @@ public class SurvivalTests
 		Run("wait 0.5", "tap newGameButton", "wait 0.5", "tap survivalMode", "wait 0.5");
 	}
 
-	/// <summary>Select character, Katy, Play: stage 1 in survival, once the shutter has opened.</summary>
-	private static void Play()
+	/// <summary>Select character, the character's area (Katy's unless named), Play: stage 1 in survival, once the
+	/// shutter has opened.</summary>
+	private static void Play(string characterArea = "katyArea")
 	{
-		Run("tap selectCharacter", "wait 0.5", "tap katyArea", "tap play", "wait 4");
+		Run("tap selectCharacter", "wait 0.5", "tap " + characterArea, "tap play", "wait 4");
 	}
 
 	private static void Survival()
@@ -47,7 +48,7 @@ public class SurvivalTests
 	{
 		Fresh.Start(("UnlockStages", 1));
 		StageChoice();
-		Run("tap selectCharacter", "wait 0.5", "tap ducanArea", "tap play", "wait 4");
+		Play("ducanArea");
 		Assert.True(Shows("duncanPlay(Clone)") && Shows("baseballBatHeld(Clone)") && !Shows("umbrellaHeld(Clone)"));
 		Assert.Equal(0, Engine.ErrorCount);
 	}
