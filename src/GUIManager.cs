@@ -66,18 +66,18 @@ public class GUIManager : MonoBehaviour {
 		heightPixels = Screen.height;
 		widthPixels = Screen.width;
 		dpi = Screen.dpi;
-		heightCm = dpi / 2.54f;
-		heightCm = heightPixels * dpcm;
-		widthCm = widthPixels * dpcm;
+		dpcm = dpi / 2.54f;
+		heightCm = heightPixels / dpcm;
+		widthCm = widthPixels / dpcm;
 		Debug.Log(Screen.height);
-		// Heights of 320 or less use the low-res fonts, exactly 480 uses the medium fonts, and
+		// Heights of 320 or less use the low-res fonts, 321 to 480 use the medium fonts, and
 		// anything above 480 uses the high-res fonts.
 		if(Screen.height <= 320)
 		{
 			currentFont = fontLowRes;
 			currentCounterFont = fontCounterLowRes;
 		}
-		if(Screen.height == 480)
+		if(Screen.height > 320 && Screen.height <= 480)
 		{
 			currentFont = fontMedRes;
 			currentCounterFont = fontCounterMedRes;

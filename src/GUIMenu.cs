@@ -83,8 +83,8 @@ public class GUIMenu : MonoBehaviour
         widthPixels = Screen.width;
         dpi = Screen.dpi;
         dpcm = dpi / 2.54f;
-        heightCm = heightPixels * dpcm;
-        widthCm = widthPixels * dpcm;
+        heightCm = heightPixels / dpcm;
+        widthCm = widthPixels / dpcm;
 
         // Heights from 321 to 479 match neither test, so the fonts assigned in the inspector stay
         // in place.
