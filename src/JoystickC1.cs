@@ -114,13 +114,13 @@ public class JoystickC1 : MonoBehaviour
                         {
                             tapCount = 1;
                             tapTimeWindow = tapTimeDelta;
+                        }
 
-                            // tell other joysticks we've latched this finger
-                            foreach(JoystickC1 j in joysticks)
-                            {
-                                if(j != this)
-                                    j.LatchedFinger(touch.fingerId);
-                            }
+                        // tell other joysticks we've latched this finger
+                        foreach(JoystickC1 j in joysticks)
+                        {
+                            if(j != this)
+                                j.LatchedFinger(touch.fingerId);
                         }
                     }
                 }
@@ -158,9 +158,14 @@ public class JoystickC1 : MonoBehaviour
             }
         }
 
-        // After clamping, each axis is in -1 to 1. radius must be nonzero.
+        // After clamping, each axis is in -1 to 1. radius must be nonzero. An axis inside the dead
+        // zone reads 0.
         position.x = (gui.pixelInset.x - defaultPos.x) / radius;
         position.y = (gui.pixelInset.y - defaultPos.y) / radius;
+        if(Mathf.Abs(position.x) < deadZone.x)
+            position.x = 0;
+        if(Mathf.Abs(position.y) < deadZone.y)
+            position.y = 0;
     }
 
     public virtual void LatchedFinger(int fingerId)

@@ -107,6 +107,18 @@ public class PlayTests
 	}
 
 	[Fact]
+	public void AKnobMovedInsideTheJoysticksDeadZoneLeavesKatyStill()
+	{
+		GameObject katy = Play(0);
+		GameObject.Find("JoystickC1").GetComponent<JoystickC1>().deadZone = new Vector2(0.5f, 0.5f);
+		Vector3 start = katy.transform.position;
+		Press("JoystickC1", 0f, 12f);
+		Keep(8);
+		Assert.Equal(CharacterState.Idle, State);
+		Assert.Equal(start, katy.transform.position);
+	}
+
+	[Fact]
 	public void ButtonASwingsAsTheWeaponDoesHittingOnceASwing()
 	{
 		// Umbrella: three queued swings of 10, 12 and 20 (strength 10).
