@@ -18,9 +18,9 @@ public class DamageNumbers : MonoBehaviour {
 	public virtual void  Awake (){
 		text = (GUIText) GetComponent(typeof(GUIText));
 		// Requires GUIManager.Instance and its currentFont to exist before this Awake runs, or
-		// this throws.
+		// this throws. Each label fades its own copy of the material.
 		text.font=GUIManager.Instance.currentFont.font;
-		text.material=GUIManager.Instance.currentFont.damageCounter;
+		text.material=(Material)Instantiate(GUIManager.Instance.currentFont.damageCounter);
 	}
 	
 	public virtual IEnumerator  Up ( float damage ,  float speed ,  float waitTime  ){
@@ -107,7 +107,8 @@ public class DamageNumbers : MonoBehaviour {
 	}
 	
 	public virtual void  OnDestroy (){
-        Destroy(auxiliaryTarget.gameObject);
+        if(auxiliaryTarget!=null) Destroy(auxiliaryTarget);
+        Destroy(text.material);
         Destroy(gameObject);
     }
 	

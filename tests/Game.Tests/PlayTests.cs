@@ -161,6 +161,18 @@ public class PlayTests
 	}
 
 	[Fact]
+	public void TheDamageNumbersOfTwoSwingsEachFadeOutAndGo()
+	{
+		GameObject katy = Play(0);
+		EnemyIA enemy = Enemy(katy.transform.position + Vector3.forward * 0.6f);
+		Driver.Run("tap buttonA");
+		Driver.Run("tap buttonA");
+		Driver.Run("wait 2");
+		Assert.Equal(33, enemy.hp);
+		Assert.False(Shows("text damageText(Clone)"));
+	}
+
+	[Fact]
 	public void HoldingButtonAChargesAndReleasingAttacksCharged()
 	{
 		// Umbrella: the charge bar fills over 2 s after the first swing, then glows; the release swings all round for 50.
