@@ -25,7 +25,10 @@ public class FPS : MonoBehaviour
 		this.timeleft -= Time.deltaTime;
 		// Scaling by timeScale makes a paused game (timeScale 0) add nothing, so its reading falls
 		// toward 0.
-		this.accum += Time.timeScale / Time.deltaTime;
+		if (Time.deltaTime > 0f)
+		{
+			this.accum += Time.timeScale / Time.deltaTime;
+		}
 		this.frames++;
 		if (!(this.timeleft > 0f))
 		{

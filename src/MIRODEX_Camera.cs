@@ -306,7 +306,7 @@ public class MIRODEX_Camera : MonoBehaviour
 			// zero.
 			float posX = Mathf.SmoothDamp(position.x, desiredPosition.x, ref velX, X_Smooth * Time.timeScale);
 			float posY = Mathf.SmoothDamp(position.y, desiredPosition.y, ref velY, Y_Smooth * Time.timeScale);
-			float posZ = Mathf.SmoothDamp(position.z, desiredPosition.z, ref velZ, X_Smooth * Time.timeScale);
+			float posZ = Mathf.SmoothDamp(position.z, desiredPosition.z, ref velZ, Z_Smooth * Time.timeScale);
 			position = new Vector3(posX, posY, posZ); 
 			transform.position = position;
 		}
