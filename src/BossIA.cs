@@ -589,14 +589,14 @@ public class BossIA : MonoBehaviour
 		animation.CrossFade("laugh");
 		
 		// The laugh clip loops manually: near its end the boss idles 0.6 s and laughs again, until
-		// the time runs out.
-		while(Time.time < startTime+time)
+		// the time runs out or damage ends the laugh.
+		while(Time.time < startTime+time && State == BossState.Laugh)
 		{
 			if(animation["laugh"].normalizedTime >= 0.9f)
 			{
 				animation.CrossFade("idle");
 				yield return new WaitForSeconds(0.6f);
-				animation.CrossFade("laugh");
+				if(State == BossState.Laugh) animation.CrossFade("laugh");
 			}
 			
 			yield return null;
@@ -786,10 +786,11 @@ public class BossIA : MonoBehaviour
 		while(State == BossState.Laugh)
 		{
 			// Same early exit as the fall check, but it goes straight back to Search instead of
-			// GetUp. damageOnGround is not cleared here, so it carries into the next laugh unless
-			// Laugh ends by timeout.
+			// GetUp. damageOnGround is cleared here, as GetUp clears it, so the next laugh starts
+			// from zero.
 			if(damageOnGround > hpMax*maxDamagePercentageOnFall)
 			{
+				damageOnGround = 0;
 				StartCoroutine(Search());
 				break;
 			}

@@ -176,4 +176,20 @@ public class EnemyTests
 		Assert.True(PlayerStats.Instance.hp < 100);
 		Assert.Equal(0, Engine.ErrorCount);
 	}
+
+	[Fact]
+	public void Stage4sBossLaughsInFullAfterDamageCutItsLastLaughShort()
+	{
+		Continue(4, 3, 9);
+		BossIA boss = (BossIA)UnityEngine.Object.FindObjectsOfType(typeof(BossIA)).Single();
+		for (int i = 0; i < 900 && boss.State != BossState.Laugh; i++) Engine.Step();
+		// A third of its life lost while laughing ends the laugh.
+		boss.Damage(boss.hpMax / 3, boss.transform.position, 0f);
+		Driver.Run("wait 0.5");
+		Assert.NotEqual(BossState.Laugh, boss.State);
+		for (int i = 0; i < 900 && boss.State != BossState.Laugh; i++) Engine.Step();
+		Driver.Run("wait 2");
+		Assert.Equal(BossState.Laugh, boss.State);
+		Assert.Equal(0, Engine.ErrorCount);
+	}
 }
