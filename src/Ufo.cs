@@ -400,13 +400,13 @@ public class Ufo : MonoBehaviour {
 						}
 						yield return null;
 					}
+					yield break;
 				}
-				yield break;
 			}
 		}
-		// This point is reached when nothing is below the UFO, or when the ray hit something
-		// without one of the listed tags. The UFO flies fast to the least crowded waypoint and
-		// tries again.
+		// This point is reached when nothing is below the UFO, when the ray hit something without
+		// one of the listed tags, or when no Scenario ground lies below it. The UFO flies fast to
+		// the least crowded waypoint and tries again.
 		this.State = UfoState.MovingAlternativeToSpawn;
 		this.agent.speed = this.speed * (float)this.MovingAlternativeToSpawnSpeedMultiplicator;
 		this.agent.acceleration = this.acceleration * (float)this.MovingAlternativeToSpawnAccelerationMultiplicator;

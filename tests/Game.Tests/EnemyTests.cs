@@ -48,6 +48,24 @@ public class EnemyTests
 	}
 
 	[Fact]
+	public void AUfoOverALedgeWithNoGroundBelowDropsItsEnemyAtAWaypoint()
+	{
+		Continue(1, 0, 0);
+		Driver.Run("wait 10");
+		// A rooftop tagged Scenario, not on its layer, off the ground's edge, with the ufo above it.
+		GameObject roof = Art.Model("roof", null, new Vector3(25f, 0f, 0f), 1);
+		roof.tag = "Scenario";
+		roof.AddComponent<BoxCollider>();
+		Ufo ufo = Ufo.Instance;
+		ufo.transform.position = new Vector3(25f, 2f, 0f);
+		ufo.StartCoroutine(ufo.Spawn(ufo.enemiesPrefab[0], 0));
+		Driver.Run("wait 8");
+		Assert.Equal(4, ufo.enemies);
+		Assert.Equal(UfoState.Patrolling, ufo.State);
+		Assert.Equal(0, Engine.ErrorCount);
+	}
+
+	[Fact]
 	public void AGunnerShootsThePlayerTakesItsHitsAndItsDeathFillsTheRocketBar()
 	{
 		Continue(1, 0, 3);
