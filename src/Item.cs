@@ -26,6 +26,7 @@ public class Item : MonoBehaviour {
 	public GameObject partSystemPrefab;
 	private GameObject partSystemInstance;
 	public AudioClipPlus[] audioGet = new AudioClipPlus[1];
+	private bool taken;
 	public virtual void Awake()
 	{
 	}
@@ -205,6 +206,7 @@ public class Item : MonoBehaviour {
 	}
 	public virtual void Delete()
 	{
+		taken = true;
 		if (itemPlaneEffectInstance != null) Destroy(itemPlaneEffectInstance);
 		Destroy(gameObject);
 	}
@@ -223,8 +225,11 @@ public class Item : MonoBehaviour {
 	/// </summary>
 	public virtual IEnumerator Action()
 	{
+		// A pickup is taken once: Delete, or an item's first Action, marks it taken.
+		if (taken) yield break;
 		if (transform.tag == "Item")
 		{
+			taken = true;
 			// Waits one frame before the item effects are applied.
 			yield return null;
 			if (transform.name == "apple(Clone)") PlayerStats.Instance.Heal(5);

@@ -146,7 +146,7 @@ public class Weapon : MonoBehaviour
                         MIRODEX_Camera.Instance.StartCoroutine_Auto(MIRODEX_Camera.Instance.EnableUfoView());
                         StartCoroutine_Auto(SnapRotationUfo(true, "Ufo"));
                     }
-                    else StartCoroutine_Auto(SnapRotationClosest(true, "Enemy", "Boss"));
+                    else if (lineRendererInstance == null) StartCoroutine_Auto(SnapRotationClosest(true, "Enemy", "Boss"));
                 }
             }
             else weaponsInstance[i].active = false;
@@ -193,13 +193,13 @@ public class Weapon : MonoBehaviour
                     }
                 }
                 Vector3 eyesEnemyPosition = new Vector3();
-                // Targets without an "eyesPosition" child are aimed at their pivot. For bosses,
-                // the pivot is also used as the laser end point.
+                // Targets without an "eyesPosition" child are aimed at their pivot, which is also
+                // used as the laser end point.
                 if (closest.FindChild("eyesPosition") == null) {
                     // The aim point is jittered randomly inside a sphere whose radius is the
                     // weapon error, so each shot lands slightly differently.
                     TargetProjectile = closest.position + Random.insideUnitSphere * activeWeapon.error;
-                    if (closest.collider.tag == "Boss") eyesEnemyPosition = closest.collider.transform.position;
+                    eyesEnemyPosition = closest.collider.transform.position;
                 }
                 else {
                     eyesEnemyPosition = closest.FindChild("eyesPosition").position;

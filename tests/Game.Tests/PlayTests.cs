@@ -210,6 +210,23 @@ public class PlayTests
 		Driver.Run("wait 0.5");
 		Vector3 aim = enemy.transform.position - katy.transform.position;
 		Assert.True(Vector3.Angle(katy.transform.forward, new Vector3(aim.x, 0f, aim.z)) < 10f);
+		// From one gun to another the aim keeps one laser.
+		Take(plane.weaponsPrefab[10], katy);
+		Assert.Equal(10, Weapon.Instance.activeWeaponID);
+		Assert.Single(Array.FindAll(Driver.Screen(), shown => shown.StartsWith("laser(Clone)")));
+		Assert.Equal(0, Engine.ErrorCount);
+	}
+
+	[Fact]
+	public void APickupLandingOnKatysHeadIsTakenOnce()
+	{
+		GameObject katy = Play(0);
+		PlayerStats.Instance.hp = 40;
+		int items = Professor.Instance.items;
+		UnityEngine.Object.Instantiate(Professor.Instance.itemsPrefab[0], katy.transform.position + Vector3.up * 0.9f, Quaternion.identity);
+		Driver.Run("wait 2");
+		Assert.Equal(45, PlayerStats.Instance.hp);
+		Assert.Equal(items - 1, Professor.Instance.items);
 		Assert.Equal(0, Engine.ErrorCount);
 	}
 
