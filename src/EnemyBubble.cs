@@ -20,7 +20,7 @@ public class EnemyBubble : MonoBehaviour {
 	
 	public virtual void  LateUpdate (){
 		
-		if(goingUp || goingDown || waiting){
+		if(target!=null && (goingUp || goingDown || waiting)){
 			Vector3 difference=new Vector3 ();
 			Vector3 up=new Vector3 ();
 			up=target.position+target.transform.up*height;

@@ -686,9 +686,9 @@ public class EnemyIA : MonoBehaviour
 		LastState = State;
 		State = EnemyState.Patrolling;
 		ChangeFace(eyesMaterial, 1f);
-		// Overwrites the field, so each patrol cuts the range further. 10 becomes 5 to 9, and
-		// later values shrink toward 0. Random.Range with ints excludes the top value.
-		maxPatrolRounds = UnityEngine.Random.Range(maxPatrolRounds / 2, maxPatrolRounds);
+		// Each patrol draws its own limit from the field, so 10 gives 5 to 9 rounds every time.
+		// Random.Range with ints excludes the top value.
+		int patrolRoundsLimit = UnityEngine.Random.Range(maxPatrolRounds / 2, maxPatrolRounds);
 		patrolRounds = 0;
 		while (State == EnemyState.Patrolling)
 		{
@@ -763,9 +763,8 @@ public class EnemyIA : MonoBehaviour
 			{
 				patrolRounds++;
 			}
-			// Uses an exact equality test. If maxPatrolRounds shrinks to 0 at or below the current
-			// count, sleep never starts.
-			if (patrolRounds == maxPatrolRounds && State == EnemyState.Patrolling)
+			// Uses an exact equality test against this patrol's limit.
+			if (patrolRounds == patrolRoundsLimit && State == EnemyState.Patrolling)
 			{
 				StartCoroutine_Auto(Sleep());
 			}
@@ -1247,7 +1246,7 @@ public class EnemyIA : MonoBehaviour
 		// check runs every 0.25 s.
 		sleepTime = UnityEngine.Random.Range(maxSleepTime / 2, maxSleepTime);
 		float startSleepTime = Time.time;
-		EnemyBubbleUp(4, 0.5f, startSleepTime - 0.75f);
+		EnemyBubbleUp(4, 0.5f, sleepTime - 0.75f);
 		ChangeFace(eyesMaterial, 5f);
 		animation.CrossFade("sleep");
 		while (State == EnemyState.Sleep)
@@ -1464,7 +1463,7 @@ public class EnemyIA : MonoBehaviour
 			{
 				StartCoroutine_Auto(Confuse());
 			}
-			if (!(Time.time <= startTime + strangeObjectDetectedTime))
+			else if (!(Time.time <= startTime + strangeObjectDetectedTime))
 			{
 				StartCoroutine_Auto(MoveToObjectLove(target));
 			}
