@@ -68,7 +68,7 @@ public class Hand : MonoBehaviour
 				StartCoroutine(AttackNear());
 			}
 			
-			yield return typeof(WaitForFixedUpdate);
+			yield return new WaitForFixedUpdate();
 		}
 			
 		checkingRange = false;
@@ -90,11 +90,10 @@ public class Hand : MonoBehaviour
 			distanceToTarget = directionToTarget.magnitude;
 			angleToTarget = Vector3.Angle(this.transform.forward, new Vector3(directionToTarget.x, 0, directionToTarget.z));
 			
-			// Leaving reach only ends the attack once the palm recovery clip is nearly done, so a
-			// retreat during a punch waits on that clip's time rather than the punch recovery.
+			// Leaving reach only ends the attack once the palm or punch recovery clip is nearly done.
 			if((distanceToTarget >=
 			   attackNearDistance + player.GetComponent<PlayerStats>().radius || angleToTarget >
-			   angleOfSight * 0.5f) && animation["recoveryFloorPalm"].normalizedTime >= 0.95f)
+			   angleOfSight * 0.5f) && (animation["recoveryFloorPalm"].normalizedTime >= 0.95f || animation["recoveryFloorPunch"].normalizedTime >= 0.95f))
 			{
 				StartCoroutine(Search());
 			}

@@ -280,9 +280,8 @@ public class Projectile : MonoBehaviour
 				}
 			}
 			
-			// Yielding a Type object rather than a WaitForFixedUpdate instance makes Unity resume
-			// on the next frame, as yield null does.
-			yield return typeof(WaitForFixedUpdate);
+			// Each pass moves by the fixed time step, so it waits for the next fixed update.
+			yield return new WaitForFixedUpdate();
 		}
 	}
 	

@@ -227,7 +227,7 @@ public class Weapon : MonoBehaviour
                 // error spread to match that distance.
                 TargetProjectile = transform.position + transform.forward * activeWeapon.range * 100 + Random.insideUnitSphere * activeWeapon.error * 200;
             }
-            yield return typeof(WaitForFixedUpdate);            
+            yield return new WaitForFixedUpdate();
         }
         Destroy(lineRendererInstance);
         MIRODEX_Motor.Instance.rotable = true;
@@ -265,7 +265,7 @@ public class Weapon : MonoBehaviour
                 MIRODEX_Motor.Instance.rotable = true;
                 TargetProjectile = transform.position + transform.forward * activeWeapon.range * 100 + Random.insideUnitSphere * activeWeapon.error * 200;
             }
-            yield return typeof(WaitForFixedUpdate);
+            yield return new WaitForFixedUpdate();
         }
         MIRODEX_Motor.Instance.rotable = true;
     }
