@@ -48,6 +48,24 @@ public class EnemyTests
 	}
 
 	[Fact]
+	public void AUfoOverALedgeWithNoGroundBelowDropsItsEnemyAtAWaypoint()
+	{
+		Continue(1, 0, 0);
+		Driver.Run("wait 10");
+		// A rooftop tagged Scenario, not on its layer, off the ground's edge, with the ufo above it.
+		GameObject roof = Art.Model("roof", null, new Vector3(25f, 0f, 0f), 1);
+		roof.tag = "Scenario";
+		roof.AddComponent<BoxCollider>();
+		Ufo ufo = Ufo.Instance;
+		ufo.transform.position = new Vector3(25f, 2f, 0f);
+		ufo.StartCoroutine(ufo.Spawn(ufo.enemiesPrefab[0], 0));
+		Driver.Run("wait 8");
+		Assert.Equal(4, ufo.enemies);
+		Assert.Equal(UfoState.Patrolling, ufo.State);
+		Assert.Equal(0, Engine.ErrorCount);
+	}
+
+	[Fact]
 	public void AGunnerShootsThePlayerTakesItsHitsAndItsDeathFillsTheRocketBar()
 	{
 		Continue(1, 0, 3);
@@ -174,6 +192,22 @@ public class EnemyTests
 		Assert.True(fired && states.Contains(BossState.AttackingFar) && states.Contains(BossState.Laugh));
 		Assert.Equal(HandState.AttackingNear, hand.State);
 		Assert.True(PlayerStats.Instance.hp < 100);
+		Assert.Equal(0, Engine.ErrorCount);
+	}
+
+	[Fact]
+	public void Stage4sBossLaughsInFullAfterDamageCutItsLastLaughShort()
+	{
+		Continue(4, 3, 9);
+		BossIA boss = (BossIA)UnityEngine.Object.FindObjectsOfType(typeof(BossIA)).Single();
+		for (int i = 0; i < 900 && boss.State != BossState.Laugh; i++) Engine.Step();
+		// A third of its life lost while laughing ends the laugh.
+		boss.Damage(boss.hpMax / 3, boss.transform.position, 0f);
+		Driver.Run("wait 0.5");
+		Assert.NotEqual(BossState.Laugh, boss.State);
+		for (int i = 0; i < 900 && boss.State != BossState.Laugh; i++) Engine.Step();
+		Driver.Run("wait 2");
+		Assert.Equal(BossState.Laugh, boss.State);
 		Assert.Equal(0, Engine.ErrorCount);
 	}
 }
