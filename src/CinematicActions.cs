@@ -67,13 +67,13 @@ public class CinematicActions : MonoBehaviour
 			angle -= 360;
 		if (!(angle >= 0))
 			angle += 360;
-		// eulerAngles.y never reports 360, so 360 is mapped to 0 to let the loop end.
+		// eulerAngles.y never reports 360, so 360 is mapped to 0.
 		if (angle == 360)
 			angle = 0;
 		rotating = true;
-		// Loop ends when the yaw is within 0.01 degrees of the target or when another caller
-		// clears rotating; the final snap below then sets the exact angle.
-		while (rotating && !Approximately (transform.rotation.eulerAngles.y, angle)) {
+		// Loop ends when the yaw is within 0.01 degrees of the target, across the 360 wrap, or
+		// when another caller clears rotating; the final snap below then sets the exact angle.
+		while (rotating && !Approximately (transform.rotation.eulerAngles.y, angle) && !Approximately (Mathf.Abs (transform.rotation.eulerAngles.y - angle), 360)) {
 			float yc = Mathf.SmoothDampAngle (transform.rotation.eulerAngles.y, angle, ref yvel, time);
 			var stepRotation = transform.rotation;
 			Vector3 stepEuler = stepRotation.eulerAngles;
@@ -106,7 +106,7 @@ public class CinematicActions : MonoBehaviour
 		if (angle == 360)
 			angle = 0;
 		rotating = true;
-		while (rotating && !Approximately (transform.rotation.eulerAngles.y, angle)) {
+		while (rotating && !Approximately (transform.rotation.eulerAngles.y, angle) && !Approximately (Mathf.Abs (transform.rotation.eulerAngles.y - angle), 360)) {
 			float yc2 = Mathf.SmoothDampAngle (transform.rotation.eulerAngles.y, angle, ref yvel, time);
 			var stepRotation = transform.rotation;
 			Vector3 stepEuler = stepRotation.eulerAngles;
@@ -133,17 +133,15 @@ public class CinematicActions : MonoBehaviour
 		// Only the x axis decides when the move ends; y and z are still damped each frame but may
 		// not have arrived when x does.
 		while (movingCharacter && !Approximately (transform.position.x, endPosition.x)) {
-			// SmoothDampAngle wraps values at 360, so positions far apart along an axis may take
-			// the short way round that wrap.
-			float xc = Mathf.SmoothDampAngle (transform.position.x, endPosition.x, ref posVel.x, time);
+			float xc = Mathf.SmoothDamp (transform.position.x, endPosition.x, ref posVel.x, time);
 			var positionX = transform.position;
 			positionX.x = xc;
 			transform.position = positionX;
-			float yc = Mathf.SmoothDampAngle (transform.position.y, endPosition.y, ref posVel.y, time);
+			float yc = Mathf.SmoothDamp (transform.position.y, endPosition.y, ref posVel.y, time);
 			var positionY = transform.position;
 			positionY.y = yc;
 			transform.position = positionY;
-			float zc = Mathf.SmoothDampAngle (transform.position.z, endPosition.z, ref posVel.z, time);
+			float zc = Mathf.SmoothDamp (transform.position.z, endPosition.z, ref posVel.z, time);
 			var positionZ = transform.position;
 			positionZ.z = zc;
 			transform.position = positionZ;
@@ -162,15 +160,15 @@ public class CinematicActions : MonoBehaviour
 		Vector3 posVel = new Vector3 ();
 		movingCharacter = true;
 		while (movingCharacter && !Approximately (transform.position.z, endPosition.z)) {
-			float xc2 = Mathf.SmoothDampAngle (transform.position.x, endPosition.x, ref posVel.x, time);
+			float xc2 = Mathf.SmoothDamp (transform.position.x, endPosition.x, ref posVel.x, time);
 			var positionX = transform.position;
 			positionX.x = xc2;
 			transform.position = positionX;
-			float yc2 = Mathf.SmoothDampAngle (transform.position.y, endPosition.y, ref posVel.y, time);
+			float yc2 = Mathf.SmoothDamp (transform.position.y, endPosition.y, ref posVel.y, time);
 			var positionY = transform.position;
 			positionY.y = yc2;
 			transform.position = positionY;
-			float zc2 = Mathf.SmoothDampAngle (transform.position.z, endPosition.z, ref posVel.z, time);
+			float zc2 = Mathf.SmoothDamp (transform.position.z, endPosition.z, ref posVel.z, time);
 			var positionZ = transform.position;
 			positionZ.z = zc2;
 			transform.position = positionZ;
@@ -192,15 +190,15 @@ public class CinematicActions : MonoBehaviour
 		movingPlane = true;
 		// Only the x axis decides when the move ends, as in MoveCharacterTo.
 		while (movingPlane && !Approximately (transform.position.x, endPosition.x)) {
-			float xc3 = Mathf.SmoothDampAngle (transform.position.x, endPosition.x, ref posVel.x, time);
+			float xc3 = Mathf.SmoothDamp (transform.position.x, endPosition.x, ref posVel.x, time);
 			var positionX = transform.position;
 			positionX.x = xc3;
 			transform.position = positionX;
-			float yc3 = Mathf.SmoothDampAngle (transform.position.y, endPosition.y, ref posVel.y, time);
+			float yc3 = Mathf.SmoothDamp (transform.position.y, endPosition.y, ref posVel.y, time);
 			var positionY = transform.position;
 			positionY.y = yc3;
 			transform.position = positionY;
-			float zc3 = Mathf.SmoothDampAngle (transform.position.z, endPosition.z, ref posVel.z, time);
+			float zc3 = Mathf.SmoothDamp (transform.position.z, endPosition.z, ref posVel.z, time);
 			var positionZ = transform.position;
 			positionZ.z = zc3;
 			transform.position = positionZ;
@@ -236,15 +234,15 @@ public class CinematicActions : MonoBehaviour
 		movingPlane = true;
 		// Here the y axis decides when the move ends.
 		while (movingPlane && !Approximately (transform.position.y, endPosition.y)) {
-			float xc5 = Mathf.SmoothDampAngle (transform.position.x, endPosition.x, ref posVel.x, time);
+			float xc5 = Mathf.SmoothDamp (transform.position.x, endPosition.x, ref posVel.x, time);
 			var positionX = transform.position;
 			positionX.x = xc5;
 			transform.position = positionX;
-			float yc5 = Mathf.SmoothDampAngle (transform.position.y, endPosition.y, ref posVel.y, time);
+			float yc5 = Mathf.SmoothDamp (transform.position.y, endPosition.y, ref posVel.y, time);
 			var positionY = transform.position;
 			positionY.y = yc5;
 			transform.position = positionY;
-			float zc5 = Mathf.SmoothDampAngle (transform.position.z, endPosition.z, ref posVel.z, time);
+			float zc5 = Mathf.SmoothDamp (transform.position.z, endPosition.z, ref posVel.z, time);
 			var positionZ = transform.position;
 			positionZ.z = zc5;
 			transform.position = positionZ;
@@ -284,15 +282,15 @@ public class CinematicActions : MonoBehaviour
 		float startTime = Time.time;
 		movingPlane = true;
 		while (movingPlane) {
-			float xc = Mathf.SmoothDampAngle (transform.position.x, endPosition.x, ref posVel.x, time);
+			float xc = Mathf.SmoothDamp (transform.position.x, endPosition.x, ref posVel.x, time);
 			var positionX = transform.position;
 			positionX.x = xc;
 			transform.position = positionX;
-			float yc = Mathf.SmoothDampAngle (transform.position.y, endPosition.y, ref posVel.y, time);
+			float yc = Mathf.SmoothDamp (transform.position.y, endPosition.y, ref posVel.y, time);
 			var positionY = transform.position;
 			positionY.y = yc;
 			transform.position = positionY;
-			float zc = Mathf.SmoothDampAngle (transform.position.z, endPosition.z, ref posVel.z, time);
+			float zc = Mathf.SmoothDamp (transform.position.z, endPosition.z, ref posVel.z, time);
 			var positionZ = transform.position;
 			positionZ.z = zc;
 			transform.position = positionZ;
@@ -335,9 +333,8 @@ public class CinematicActions : MonoBehaviour
 		endPosition += direction.normalized * margin;
 		transform.LookAt (endPosition);
 		movingPlane = true;
-		// Arrival is checked only on x. A fast UFO can step past the 0.01 window in a single frame
-		// and keep flying until movingPlane is cleared.
-		while (movingPlane && !Approximately (transform.position.x, endPosition.x)) {
+		// The flight ends once the target is no longer ahead, so a step past it ends it too.
+		while (movingPlane && Vector3.Dot (endPosition - transform.position, transform.forward) > 0) {
 			if (acceleration != 0)
 				speed += acceleration * Time.deltaTime;
 			transform.Translate (transform.forward * speed * Time.deltaTime, Space.World);
@@ -347,7 +344,7 @@ public class CinematicActions : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Same as MoveUfoTo, but arrival is checked on y.
+	/// Same as MoveUfoTo.
 	/// </summary>
 	public virtual new IEnumerator MoveUfoTo2 (Vector3 endPosition, float speed, float acceleration, float margin)
 	{
@@ -357,7 +354,7 @@ public class CinematicActions : MonoBehaviour
 		endPosition += direction.normalized * margin;
 		transform.LookAt (endPosition);
 		movingPlane = true;
-		while (movingPlane && !Approximately (transform.position.y, endPosition.y)) {
+		while (movingPlane && Vector3.Dot (endPosition - transform.position, transform.forward) > 0) {
 			if (acceleration != 0)
 				speed += acceleration * Time.deltaTime;
 			transform.Translate (transform.forward * speed * Time.deltaTime, Space.World);

@@ -97,16 +97,16 @@ public class RotatePingPong : MonoBehaviour
 	}
 		
 	/// <summary>
-	/// Plain difference with no wraparound: 359 and 1 count as 358 apart.
+	/// Difference across the 360 wrap: 359 and 1 count as 2 apart.
 	/// </summary>
 	public virtual bool Approximately (float x, float y) {
 		float f; 
 		if (x > y) {
 			f = x - y;
-			return (f < 3);
+			return (f < 3 || f > 357);
 		} else {
 			f = y - x;
-			return (f < 3);
+			return (f < 3 || f > 357);
 		}
 	}
 }

@@ -54,6 +54,40 @@ public class StageTests
 		Assert.Equal(0, Engine.ErrorCount);
 	}
 
+	/// <summary>The ufo's flight in stage 1's boss cinematic ends at its target, and a level flight moves.</summary>
+	[Fact]
+	public void TheUfosCinematicFlightsEndAtTheirTarget()
+	{
+		Continue(1, 0, 0);
+		StageManager.Instance.SetUfoCinematics(new Vector3(6f, 3f, 1.3f), new Vector3(0f, 0f, 30f));
+		CinematicActions ufo = GameObject.Find("ufoCinematics").GetComponent<CinematicActions>();
+		ufo.StartCoroutine(ufo.MoveUfoTo(new Vector3(0f, 0f, 1f), 9, 9, 5));
+		Run("wait 2");
+		Vector3 end = new Vector3(0f, 0f, 1f) + new Vector3(-6f, -3f, -0.3f).normalized * 5f;
+		Assert.False(ufo.movingPlane);
+		Assert.True(Vector3.Distance(ufo.transform.position, end) < 1f);
+		ufo.StartCoroutine(ufo.MoveUfoTo2(end + new Vector3(4f, 0f, 0f), 9, 0, 0));
+		Run("wait 1");
+		Assert.True(!ufo.movingPlane && ufo.transform.position.x - end.x > 3.5f);
+	}
+
+	/// <summary>Turns to 0 that come from the high side end: stage 4's boss cinematic turns the actors to 360, and the
+	/// searchlight swings back from 330.</summary>
+	[Fact]
+	public void TurnsToZeroFromTheHighSideEnd()
+	{
+		Continue(4, 1, 2);
+		// As the ufo's third hit starts it; its line 2 turns Katy from 340 to 360.
+		StageManager.Instance.StartCoroutine(StageManager.Instance.StartBossCinematic());
+		Run("wait 4", "tap fowardButton", "wait 2", "tap fowardButton", "wait 2");
+		Assert.False(GameObject.Find("katyCinematics").GetComponent<CinematicActions>().rotating);
+		RotatePingPong searchlight = GameObject.Find("searchlight").GetComponent<RotatePingPong>();
+		searchlight.transform.rotation = Quaternion.Euler(0f, 330f, 0f);
+		Run("wait 15");
+		Assert.False(searchlight.yRotating);
+		Assert.Equal(0, Engine.ErrorCount);
+	}
+
 	[Fact]
 	public void TheIntroSpeaksSpanishWhenLangSaysSpanish()
 	{
