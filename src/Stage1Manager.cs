@@ -793,13 +793,12 @@ public class Stage1Manager:MonoBehaviour{
 		rasio = Mathf.Clamp01((float)rocketBarPoints/(float)rocketBarMaxPoints);
 		GUIManager.Instance.rocketBar.setPercentage(rasio*100);
 		
-		// Each special slot i fires once, when the fraction passes (i+1)/specialSpawnInBar. With 4
-		// slots the thresholds are 0.25, 0.5, 0.75 and 1. The comparison is strict, so a fraction
-		// of exactly 0.5 does not yet fire slot 1.
+		// Each special slot i fires once, when the fraction reaches (i+1)/specialSpawnInBar. With 4
+		// slots the thresholds are 0.25, 0.5, 0.75 and 1, so a full bar fires the last slot.
 		for(var i=0;i<specialSpawnInBar;i++){
 			// specialSpawnChecks must be at least specialSpawnInBar long. Hit reallocates it after
 			// SetHits has changed that count.
-			if(rasio > (float)(i+1)/(float)specialSpawnInBar && !specialSpawnChecks[i]){
+			if(rasio >= (float)(i+1)/(float)specialSpawnInBar && !specialSpawnChecks[i]){
 				Ufo.Instance.StartCoroutine_Auto(Ufo.Instance.SpawnSpecial());
 				specialSpawnChecks[i] = true;
 			}

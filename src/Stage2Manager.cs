@@ -762,8 +762,8 @@ quaternion.eulerAngles=eulerAngles;
 		for (int index = 0; index < specialSpawnInBar; index++) 
 		{
 			// Spawn thresholds are the equal fractions index+1 over specialSpawnInBar. With
-			// specialSpawnInBar 4 they are 0.25, 0.5, 0.75 and 1.0, and the comparison is strict.
-			if (percentage > (UnityBuiltins.parseFloat(index + 1) / UnityBuiltins.parseFloat(specialSpawnInBar))) 
+			// specialSpawnInBar 4 they are 0.25, 0.5, 0.75 and 1.0, each reached inclusively.
+			if (percentage >= (UnityBuiltins.parseFloat(index + 1) / UnityBuiltins.parseFloat(specialSpawnInBar))) 
 			{
 				// Each threshold fires at most once until Hit rebuilds specialSpawnChecks, so
 				// repeated calls above a threshold spawn nothing more.

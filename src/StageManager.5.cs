@@ -409,9 +409,8 @@ public partial class StageManager : MonoBehaviour
             for (int i = 0; i < specialSpawnInBar; i++)
             {
                 // Each threshold fires once per bar. With specialSpawnInBar = 4, special spawns
-                // fire past 25%, 50%, 75% and 100%. The comparison is strict, so the last slot
-                // needs the percentage above 1, and the clamp never allows that.
-                if (percentage>UnityBuiltins.parseFloat(i+1)/UnityBuiltins.parseFloat(specialSpawnInBar) && !specialSpawnChecks[i])
+                // fire at 25%, 50%, 75% and 100%.
+                if (percentage>=UnityBuiltins.parseFloat(i+1)/UnityBuiltins.parseFloat(specialSpawnInBar) && !specialSpawnChecks[i])
                 {
                     Ufo.Instance.StartCoroutine_Auto(Ufo.Instance.SpawnSpecial());
                     specialSpawnChecks[i]=true;
