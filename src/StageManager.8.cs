@@ -912,7 +912,7 @@ public partial class StageManager : MonoBehaviour
 				
 				if(currentLine == 10 && lastDialogueLine != currentLine)
 				{
-					katyCinematics.animation.CrossFade("Talk");
+					katyCinematicsInstance.animation.CrossFade("Talk");
 				}
 				
 				
