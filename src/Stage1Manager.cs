@@ -662,9 +662,9 @@ public class Stage1Manager:MonoBehaviour{
 				Destroy(instance);
 			}
 			
+			// Destroys each instance, covering prefabs that none of the named branches handled.
+			Destroy(instance);
 		}
-		// Destroys the last instance, covering prefabs that none of the named branches handled.
-		Destroy(instance);
 	}
 	
 	

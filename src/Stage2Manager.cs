@@ -573,8 +573,8 @@ quaternion.eulerAngles=eulerAngles;
 				yield return null;
 				Destroy(instance);
 			}
+			Destroy(instance);
 		}
-		Destroy(instance);
 	}
 
 	public virtual void SetAvionProfesorCinematics (Vector3 position, Vector3 rotation)

@@ -178,8 +178,8 @@ public partial class StageManager : MonoBehaviour
 
     /// <summary>
     /// Each listed effect is created and played for one frame, then destroyed, so its first real
-    /// use does not stall play. Prefabs are matched by exact name. A prefab matching no name stays
-    /// alive until the final Destroy, which removes only the last instance made.
+    /// use does not stall play. Prefabs are matched by exact name. A prefab matching no name is
+    /// destroyed at the end of its own step.
     /// </summary>
     public virtual IEnumerator ObjectPreloader()
     {
@@ -214,8 +214,8 @@ public partial class StageManager : MonoBehaviour
                 yield return null;
                 Destroy(instance);
             }
+            Destroy(instance);
         }
-        Destroy(instance);
     }
 
     /// <summary>
