@@ -178,8 +178,8 @@ public partial class StageManager : MonoBehaviour
 
     /// <summary>
     /// Each listed effect is created and played for one frame, then destroyed, so its first real
-    /// use does not stall play. Prefabs are matched by exact name. A prefab matching no name stays
-    /// alive until the final Destroy, which removes only the last instance made.
+    /// use does not stall play. Prefabs are matched by exact name. A prefab matching no name is
+    /// destroyed at the end of its own step.
     /// </summary>
     public virtual IEnumerator ObjectPreloader()
     {
@@ -214,8 +214,8 @@ public partial class StageManager : MonoBehaviour
                 yield return null;
                 Destroy(instance);
             }
+            Destroy(instance);
         }
-        Destroy(instance);
     }
 
     /// <summary>
@@ -409,9 +409,8 @@ public partial class StageManager : MonoBehaviour
             for (int i = 0; i < specialSpawnInBar; i++)
             {
                 // Each threshold fires once per bar. With specialSpawnInBar = 4, special spawns
-                // fire past 25%, 50%, 75% and 100%. The comparison is strict, so the last slot
-                // needs the percentage above 1, and the clamp never allows that.
-                if (percentage>UnityBuiltins.parseFloat(i+1)/UnityBuiltins.parseFloat(specialSpawnInBar) && !specialSpawnChecks[i])
+                // fire at 25%, 50%, 75% and 100%.
+                if (percentage>=UnityBuiltins.parseFloat(i+1)/UnityBuiltins.parseFloat(specialSpawnInBar) && !specialSpawnChecks[i])
                 {
                     Ufo.Instance.StartCoroutine_Auto(Ufo.Instance.SpawnSpecial());
                     specialSpawnChecks[i]=true;
