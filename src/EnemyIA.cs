@@ -202,7 +202,7 @@ public class EnemyIA : MonoBehaviour
 		// playerPosition is the "targetLookAt" transform, so sight and pursuit aim at that point
 		// rather than at the player root.
 		playerPosition = GameObject.Find("targetLookAt").transform;
-		player = GameObject.Find(GameManager.Instance.selectedPlayer.name + "(Clone)") as GameObject;
+		player = GameObject.Find(GameManager.Instance.selectedPlayer.name + "(Clone)");
 		agent = (NavMeshAgent) GetComponent("NavMeshAgent");
 		// Rotation is driven by the rotation coroutines, so the agent must not turn the body
 		// itself.
@@ -1406,23 +1406,22 @@ public class EnemyIA : MonoBehaviour
 				if (colliders.Length != 0)
 				{
 					int index = 0;
-					Collider[] candidates = colliders;
-					int count = candidates.Length;
+					int count = colliders.Length;
 					while (index < count)
 					{
-						directionToTarget = candidates[index].transform.position - transform.position;
+						directionToTarget = colliders[index].transform.position - transform.position;
 						angleToTarget = Vector3.Angle(new Vector3(directionToTarget.x, 0f, directionToTarget.z), transform.forward);
 						// directionToTarget is overwritten here, so rotation code that runs
 						// afterwards may use an object's direction.
-						if (!(angleToTarget >= angleOfSight * 0.5f) && Physics.Linecast(eyes.position, candidates[index].transform.position, out hit))
+						if (!(angleToTarget >= angleOfSight * 0.5f) && Physics.Linecast(eyes.position, colliders[index].transform.position, out hit))
 						{
 							if (hit.collider.tag == "Enemy" || hit.collider.tag == "Item" || hit.collider.tag == "Weapon" || hit.collider.tag == "WeaponStrange")
 							{
-								currentdist = Vector3.Magnitude(candidates[index].transform.position - transform.position);
+								currentdist = Vector3.Magnitude(colliders[index].transform.position - transform.position);
 								if (!(currentdist >= closestDistance))
 								{
 									closestDistance = currentdist;
-									closest = candidates[index].transform;
+									closest = colliders[index].transform;
 								}
 							}
 						}
@@ -1832,7 +1831,7 @@ public class EnemyIA : MonoBehaviour
 	public virtual bool Approximately(Vector3 v1, Vector3 v2)
 	{
 		float diff = default(float);
-		bool[] flags = new bool[3];
+		bool[] withinTolerance = new bool[3];
 		for (int i = 0; i < 3; i++)
 		{
 			if (!(v1[i] <= v2[i]))
@@ -1840,11 +1839,11 @@ public class EnemyIA : MonoBehaviour
 				diff = v1[i] - v2[i];
 				if (!(diff >= 0.1f))
 				{
-					flags[i] = true;
+					withinTolerance[i] = true;
 				}
 				else
 				{
-					flags[i] = false;
+					withinTolerance[i] = false;
 				}
 			}
 			else
@@ -1852,15 +1851,15 @@ public class EnemyIA : MonoBehaviour
 				diff = v2[i] - v1[i];
 				if (!(diff >= 0.1f))
 				{
-					flags[i] = true;
+					withinTolerance[i] = true;
 				}
 				else
 				{
-					flags[i] = false;
+					withinTolerance[i] = false;
 				}
 			}
 		}
-		return flags[0] && flags[1] && flags[2];
+		return withinTolerance[0] && withinTolerance[1] && withinTolerance[2];
 	}
 	
 	/// <summary>
