@@ -256,7 +256,7 @@ public class BossIA : MonoBehaviour
 				damageOnGround += baseDamage;
 			}
 			
-			HpDown((float)baseDamage);
+			HpDown(baseDamage);
 		} 
 		else 
 		{
@@ -271,7 +271,7 @@ public class BossIA : MonoBehaviour
 				damageOnGround += baseDamage;
 			}
 			
-			HpDown((float)baseDamage);
+			HpDown(baseDamage);
 		}
 	}
 	
@@ -1097,9 +1097,9 @@ public class BossIA : MonoBehaviour
 		{
 			// Alpha eases toward zero over about deadFadeTime. Accessories copy the body's alpha
 			// so they fade together.
-			float a = Mathf.SmoothDamp(geometry.renderer.materials[0].color.a, 0, ref aVel, deadFadeTime);
+			float alpha = Mathf.SmoothDamp(geometry.renderer.materials[0].color.a, 0, ref aVel, deadFadeTime);
 			Color color = geometry.renderer.materials[0].color;
-			color.a = a;
+			color.a = alpha;
 			geometry.renderer.materials[0].color = color;
 			
 			if(accessories.Length != 0)
@@ -1470,25 +1470,25 @@ public class BossIA : MonoBehaviour
 	public virtual bool Approximately(Vector3 v1, Vector3 v2)
 	{
 		float result = 0;
-		bool[] TEST = new bool[3];
+		bool[] withinTolerance = new bool[3];
 		
 		for(int i = 0; i < 3; i++)
 		{
 			if(v1[i] > v2[i])
 			{
 				result = v1[i] - v2[i];
-				if(result < 0.1f) TEST[i] = true;
-				else TEST[i] = false;
+				if(result < 0.1f) withinTolerance[i] = true;
+				else withinTolerance[i] = false;
 			}
 			else
 			{
 				result = v2[i] - v1[i];
-				if(result < 0.1f) TEST[i] = true;
-				else TEST[i] = false;
+				if(result < 0.1f) withinTolerance[i] = true;
+				else withinTolerance[i] = false;
 			}
 		}
 		
-		return (TEST[0] && TEST[1] && TEST[2]) ? true : false;
+		return (withinTolerance[0] && withinTolerance[1] && withinTolerance[2]) ? true : false;
 	}
 
 	/// <summary>
