@@ -29,16 +29,16 @@ public class EnemyLifeBar : MonoBehaviour
 	{
 		if(goingUp || goingDown || waiting)
 		{
-			Vector3 actPos = new Vector3();
+			Vector3 toCamera = new Vector3();
 			Vector3 targetPos = new Vector3();
 			
 			targetPos = target.position + target.transform.up * height;
 			
 			// The bar is pulled toward the camera by displacement from the point height above the
 			// target, so it stays in front of the body.
-			actPos = Camera.mainCamera.transform.position - targetPos;
+			toCamera = Camera.mainCamera.transform.position - targetPos;
 			
-			this.transform.position = targetPos + actPos.normalized * displacement;
+			this.transform.position = targetPos + toCamera.normalized * displacement;
 			this.transform.LookAt(Camera.mainCamera.transform);
 			
 			Vector3 angles = this.transform.rotation.eulerAngles;
