@@ -56,7 +56,7 @@ public class Missile : MonoBehaviour {
 	/// </summary>
 	public virtual void Fire (Vector3 targetPosition) {
 		target = GameObject.Find("ufo").transform.Find("eyesPosition").transform;
-		rayLenght = speed*0.04f*transform.localScale.z;
+		rayLenght = speed*rayLenghtFactor*transform.localScale.z;
 		shiftBack *= transform.localScale.z;
 		transform.parent = null;
 		StartCoroutine(Flight());  
