@@ -141,16 +141,15 @@ public partial class StageManager : MonoBehaviour
 					
 					yield return new WaitForSeconds(0.5f);
 					// Every explosion in this method is spawned with identity rotation. Only its x
-					// Euler angle is then set. The variable named zRotation is written into x, and
-					// y and z stay 0.
+					// Euler angle is then set, and y and z stay 0.
 					explosionInstance = Instantiate(explosionPrefab,Vector3.zero , Quaternion.identity) as GameObject;
-					int zRotation = -90;
-					Quaternion tempQua = explosionInstance.transform.rotation;
-					Vector3 tempVec = tempQua.eulerAngles;
+					int xRotation = -90;
+					Quaternion rotation = explosionInstance.transform.rotation;
+					Vector3 angles = rotation.eulerAngles;
 					// An angle of -90 on x gives the same orientation as 270.
-					tempVec.x = zRotation;
-					tempQua.eulerAngles = tempVec;
-					explosionInstance.transform.rotation = tempQua;
+					angles.x = xRotation;
+					rotation.eulerAngles = angles;
+					explosionInstance.transform.rotation = rotation;
 					
 					yield return new WaitForSeconds(0.5f);
 				
@@ -249,12 +248,12 @@ public partial class StageManager : MonoBehaviour
 					yield return new WaitForSeconds(0.5f);
 					
 					explosionInstance = Instantiate(explosionPrefab,new Vector3(0,0, -3.85f) , Quaternion.identity) as GameObject;
-					int zRotation = 275;
-					Quaternion tempQua = explosionInstance.transform.rotation;
-					Vector3 tempVec = tempQua.eulerAngles;
-					tempVec.x = zRotation;
-					tempQua.eulerAngles = tempVec;
-					explosionInstance.transform.rotation = tempQua;
+					int xRotation = 275;
+					Quaternion rotation = explosionInstance.transform.rotation;
+					Vector3 angles = rotation.eulerAngles;
+					angles.x = xRotation;
+					rotation.eulerAngles = angles;
+					explosionInstance.transform.rotation = rotation;
 					
 					duncanCinematicsInstance.animation.CrossFade("IdleLight");
 					duncanActions.StartCoroutine(duncanActions.ApplyStaticRotation2(106,0.1f));
@@ -429,12 +428,12 @@ public partial class StageManager : MonoBehaviour
 					
 					// The UFO, explosion and boss all use the origin in this stage.
 					explosionInstance = Instantiate(explosionPrefab,new Vector3(0,0,0) , Quaternion.identity) as GameObject;
-					int zRotation = 145;
-					Quaternion tempQua = explosionInstance.transform.rotation;
-					Vector3 tempVec = tempQua.eulerAngles;
-					tempVec.x = zRotation;
-					tempQua.eulerAngles = tempVec;
-					explosionInstance.transform.rotation = tempQua;
+					int xRotation = 145;
+					Quaternion rotation = explosionInstance.transform.rotation;
+					Vector3 angles = rotation.eulerAngles;
+					angles.x = xRotation;
+					rotation.eulerAngles = angles;
+					explosionInstance.transform.rotation = rotation;
 					
 					duncanActions.StartCoroutine(duncanActions.ApplyStaticRotation2(347,0.3f));
 					katyActions.StartCoroutine(katyActions.ApplyStaticRotation2(333,0.1f));
@@ -479,12 +478,12 @@ public partial class StageManager : MonoBehaviour
 					GUIManager.Instance.HideDialogue();
 					
 					explosionInstance = Instantiate(explosionPrefab,new Vector3(8, -2, -10) , Quaternion.identity) as GameObject;
-					int zRotation = 130;
-					Quaternion tempQua = explosionInstance.transform.rotation;
-					Vector3 tempVec = tempQua.eulerAngles;
-					tempVec.x = zRotation;
-					tempQua.eulerAngles = tempVec;
-					explosionInstance.transform.rotation = tempQua;
+					int xRotation = 130;
+					Quaternion rotation = explosionInstance.transform.rotation;
+					Vector3 angles = rotation.eulerAngles;
+					angles.x = xRotation;
+					rotation.eulerAngles = angles;
+					explosionInstance.transform.rotation = rotation;
 					
 					katyActions.EnemyBubbleUp(2,0.1f,1);
 					((EnemyBubble)katyActions.enemyBubbleInstance.GetComponent(typeof(EnemyBubble))).cinematic = true;
@@ -779,14 +778,14 @@ public partial class StageManager : MonoBehaviour
 					
 					// The scene must contain objects named "headDoor1" and "headDoor2", each with
 					// a CinematicActions component. Otherwise the lookups here fail.
-					Transform tempDoorRight = GameObject.Find("headDoor1").transform;
-					CinematicActions tempCinematicActions = (CinematicActions)GameObject.Find("headDoor1").GetComponent(typeof(CinematicActions));
+					Transform doorRight = GameObject.Find("headDoor1").transform;
+					CinematicActions doorActions = (CinematicActions)GameObject.Find("headDoor1").GetComponent(typeof(CinematicActions));
 					// Each door slides 5 units along its own forward axis over 4 s.
-					tempCinematicActions.StartCoroutine(tempCinematicActions.MoveCharacterTo(tempDoorRight.position + tempDoorRight.forward * 5, 4));
+					doorActions.StartCoroutine(doorActions.MoveCharacterTo(doorRight.position + doorRight.forward * 5, 4));
 					
-					Transform tempDoorLeft = GameObject.Find("headDoor2").transform;
-					tempCinematicActions = (CinematicActions)GameObject.Find("headDoor2").GetComponent(typeof(CinematicActions));
-					tempCinematicActions.StartCoroutine(tempCinematicActions.MoveCharacterTo(tempDoorLeft.position + tempDoorLeft.forward * 5, 4));
+					Transform doorLeft = GameObject.Find("headDoor2").transform;
+					doorActions = (CinematicActions)GameObject.Find("headDoor2").GetComponent(typeof(CinematicActions));
+					doorActions.StartCoroutine(doorActions.MoveCharacterTo(doorLeft.position + doorLeft.forward * 5, 4));
 
 					
 					yield return new WaitForSeconds(4);
