@@ -51,7 +51,7 @@ public partial class StageManager : MonoBehaviour
 			enemies = GameObject.FindGameObjectsWithTag("Enemy");
 			for (i = 0; i < enemies.Length; i++)
 			{
-				enemies[i].SendMessage("PlayerDead", (object)0, SendMessageOptions.DontRequireReceiver);
+				enemies[i].SendMessage("PlayerDead", 0, SendMessageOptions.DontRequireReceiver);
 			}
 			yield return new WaitForSeconds(deadWaitTime);
 			yield return StartCoroutine_Auto(CloseShutter());
@@ -137,7 +137,7 @@ public partial class StageManager : MonoBehaviour
 			enemies = GameObject.FindGameObjectsWithTag("Enemy");
 			for (i = 0; i < enemies.Length; i++)
 			{
-				enemies[i].SendMessage("PlayerDead", (object)0, SendMessageOptions.DontRequireReceiver);
+				enemies[i].SendMessage("PlayerDead", 0, SendMessageOptions.DontRequireReceiver);
 			}
 			yield return new WaitForSeconds(deadWaitTime);
 			yield return StartCoroutine_Auto(CloseShutter());
@@ -153,13 +153,12 @@ public partial class StageManager : MonoBehaviour
 
 	public void DestroyAllObjectsWithTag(string tag)
 	{
-		GameObject[] array = null;
-		array = GameObject.FindGameObjectsWithTag(tag);
-		for (int i = 0; i < array.Length; i++)
+		GameObject[] tagged = GameObject.FindGameObjectsWithTag(tag);
+		for (int i = 0; i < tagged.Length; i++)
 		{
 			// DestroyImmediate removes objects in the same frame, so a FindGameObjectsWithTag call
 			// that follows will not find them again.
-			UnityEngine.Object.DestroyImmediate(array[i]);
+			UnityEngine.Object.DestroyImmediate(tagged[i]);
 		}
 	}
 
@@ -177,22 +176,22 @@ public partial class StageManager : MonoBehaviour
 		// below snap it back to the last third reached: 0 to below 0.333 becomes 0, 0.333 to below
 		// 0.666 becomes 0.333 of the max, and 0.666 to 1 becomes 0.666 of the max. For example, 70
 		// of 100 points gives 0.7 and resets to 66.6.
-		float num = Mathf.Clamp(UnityScript.Lang.UnityBuiltins.parseFloat(rocketBarPoints) / UnityScript.Lang.UnityBuiltins.parseFloat(rocketBarMaxPoints), 0f, 1f);
-		if (!(num < 0f) && !(num >= 0.333f))
+		float ratio = Mathf.Clamp(UnityScript.Lang.UnityBuiltins.parseFloat(rocketBarPoints) / UnityScript.Lang.UnityBuiltins.parseFloat(rocketBarMaxPoints), 0f, 1f);
+		if (!(ratio < 0f) && !(ratio >= 0.333f))
 		{
 			rocketBarPoints = 0f;
 			AddRocketBar(0);
 		}
-		if (!(num < 0.333f) && !(num >= 0.666f))
+		if (!(ratio < 0.333f) && !(ratio >= 0.666f))
 		{
 			// With a max of 100 this sets 33.3 points. AddRocketBar(0) is then called with zero,
 			// so the bar is redrawn without adding points.
-			rocketBarPoints = 0.333f * (float)rocketBarMaxPoints;
+			rocketBarPoints = 0.333f * rocketBarMaxPoints;
 			AddRocketBar(0);
 		}
-		if (!(num < 0.666f) && !(num > 1f))
+		if (!(ratio < 0.666f) && !(ratio > 1f))
 		{
-			rocketBarPoints = 0.666f * (float)rocketBarMaxPoints;
+			rocketBarPoints = 0.666f * rocketBarMaxPoints;
 			AddRocketBar(0);
 		}
 	}

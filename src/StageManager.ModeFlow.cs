@@ -164,11 +164,11 @@ public partial class StageManager : MonoBehaviour {
 			StartCoroutine (SetPlayer (bossStartPositions.player));
 			if (stage == 4) {
 				SetPrincessCinematics (new Vector3 (0.5f, 0, 5.5f), new Vector3 (0, 180, 0));
-				GameObject l = (GameObject) Instantiate (addToBossMode [0], new Vector3 (-7.4f, 0.9f, 6.9f), Quaternion.identity);
-				l.transform.rotation *= Quaternion.Euler (0, 180, 0);
-				GameObject r = (GameObject) Instantiate (addToBossMode [1], new Vector3 (8.6f, 0.9f, 6.9f), Quaternion.identity);
-				r.transform.rotation *= Quaternion.Euler (0, 180, 0);
-				r.transform.localScale = Vector3.Scale (r.transform.localScale, new Vector3 (-1, 1, 1));
+				GameObject handr = (GameObject) Instantiate (addToBossMode [0], new Vector3 (-7.4f, 0.9f, 6.9f), Quaternion.identity);
+				handr.transform.rotation *= Quaternion.Euler (0, 180, 0);
+				GameObject handl = (GameObject) Instantiate (addToBossMode [1], new Vector3 (8.6f, 0.9f, 6.9f), Quaternion.identity);
+				handl.transform.rotation *= Quaternion.Euler (0, 180, 0);
+				handl.transform.localScale = Vector3.Scale (handl.transform.localScale, new Vector3 (-1, 1, 1));
 			}
 			SetAircraft (bossStartPositions.aircraft);
 
