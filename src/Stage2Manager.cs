@@ -139,14 +139,14 @@ public class Stage2Manager : MonoBehaviour
 		waypointsAreaToCalculateDistribution = new float[numberOfWaypoints];
 		for (int index= 0; index < waypoints.Length ; index ++) 
 		{
-			GameObject temp = GameObject.Find(RuntimeServices.op_Addition("waypoint", index + 1));
-			waypoints[index] = temp;
+			GameObject waypoint = GameObject.Find("waypoint" + (index + 1));
+			waypoints[index] = waypoint;
 			// The spawn radius is half the x scale, which treats the scale as a diameter.
-			waypointsSpawnRadius[index] = temp.transform.localScale.x * 0.5f;
-			waypointsRadiusToCheck[index] = ((WaypointStats)(((MonoBehaviour)temp.GetComponent(typeof(WaypointStats))))).areaToCheck * 0.5f;
+			waypointsSpawnRadius[index] = waypoint.transform.localScale.x * 0.5f;
+			waypointsRadiusToCheck[index] = ((WaypointStats)waypoint.GetComponent(typeof(WaypointStats))).areaToCheck * 0.5f;
 			// The stored value is a circle area from a diameter. For example,
 			// areaToCalculateDistribution 10 gives a radius of 5 and an area of about 78.54.
-			waypointsAreaToCalculateDistribution[index] = 3.1415927f * Mathf.Pow(((WaypointStats)(((MonoBehaviour)temp.GetComponent(typeof(WaypointStats))))).areaToCalculateDistribution * 0.5f, 2);
+			waypointsAreaToCalculateDistribution[index] = Mathf.PI * Mathf.Pow(((WaypointStats)waypoint.GetComponent(typeof(WaypointStats))).areaToCalculateDistribution * 0.5f, 2);
 		}
 	}
 
@@ -418,15 +418,14 @@ katyActions.StartCoroutine(katyActions.ApplyStaticRotation(128, 0.1f));
 				katyActions.StartCoroutine(katyActions.MoveCharacterTo(katyCinematicsInstance.transform.position + katyCinematicsInstance.transform.forward * 2, 0.5f));
 				duncanCinematicsInstance.animation.CrossFade("RunLight", 0.15f);
 				duncanActions.StartCoroutine(duncanActions.MoveCharacterTo(duncanCinematicsInstance.transform.position + duncanCinematicsInstance.transform.forward * 3, 0.5f));
-				((CinematicActions)(((MonoBehaviour)cinematicCamera.GetComponent(typeof(CinematicActions))))).StartCoroutine(((CinematicActions)(((MonoBehaviour)cinematicCamera.GetComponent(typeof(CinematicActions))))).MoveCamera(new Vector3(0, 0.3f, -2.2f), new Vector3(350, 0, 0), 0.5f));
+				((CinematicActions)cinematicCamera.GetComponent(typeof(CinematicActions))).StartCoroutine(((CinematicActions)cinematicCamera.GetComponent(typeof(CinematicActions))).MoveCamera(new Vector3(0, 0.3f, -2.2f), new Vector3(350, 0, 0), 0.5f));
 				yield return new WaitForSeconds (0.75f);
 				ufoActions.StartCoroutine(ufoActions.MoveUfoTo(new Vector3(0, 0, 1), 9, 9, 5));
 				yield return new WaitForSeconds (0.5f);
 				explosionInstance = (GameObject)Instantiate(explosionPrefab, Vector3.zero, Quaternion.identity);
-				int euler=-90;
 				Quaternion quaternion =explosionInstance.transform.rotation;
 Vector3 eulerAngles=quaternion.eulerAngles;
- eulerAngles.x=euler;
+ eulerAngles.x=-90;
 quaternion.eulerAngles=eulerAngles;
  explosionInstance.transform.rotation=quaternion;
 				yield return new WaitForSeconds (0.5f);
@@ -435,7 +434,7 @@ quaternion.eulerAngles=eulerAngles;
 				Destroy(ufoCinematicsInstance);
 				SetBossCinematics(new Vector3(0, 0, 1), new Vector3(0, 180, 0));
 				yield return new WaitForSeconds (5);
-				((CinematicActions)(((MonoBehaviour)cinematicCamera.GetComponent(typeof(CinematicActions))))).StartCoroutine(((CinematicActions)(((MonoBehaviour)cinematicCamera.GetComponent(typeof(CinematicActions))))).MoveCamera(new Vector3(0, 0.25f, -1.5f), new Vector3(358, 0, 0), 0.5f));
+				((CinematicActions)cinematicCamera.GetComponent(typeof(CinematicActions))).StartCoroutine(((CinematicActions)cinematicCamera.GetComponent(typeof(CinematicActions))).MoveCamera(new Vector3(0, 0.25f, -1.5f), new Vector3(358, 0, 0), 0.5f));
 				GUIManager.Instance.ShowDialogue();
 			}
 		}
@@ -548,28 +547,28 @@ quaternion.eulerAngles=eulerAngles;
 			instance = (GameObject)Instantiate(preloadPrefab[index]);
 			if (preloadPrefab[index].name=="explosion") 
 			{
-				((Explosion)(((MonoBehaviour)instance.GetComponent(typeof(Explosion))))).StartCoroutine(((Explosion)(((MonoBehaviour)instance.GetComponent(typeof(Explosion))))).Explode(60, 60));
+				((Explosion)instance.GetComponent(typeof(Explosion))).StartCoroutine(((Explosion)instance.GetComponent(typeof(Explosion))).Explode(60, 60));
 				yield return null;
 				Destroy(instance);
 			}
 			if (preloadPrefab[index].name=="damageText") 
 			{
-				((DamageNumbers)(((MonoBehaviour)instance.GetComponent(typeof(DamageNumbers))))).target = instance.transform;
-				((DamageNumbers)(((MonoBehaviour)instance.GetComponent(typeof(DamageNumbers))))).StartCoroutine(((DamageNumbers)(((MonoBehaviour)instance.GetComponent(typeof(DamageNumbers))))).Up(10, 0.1f, 0.1f));
+				((DamageNumbers)instance.GetComponent(typeof(DamageNumbers))).target = instance.transform;
+				((DamageNumbers)instance.GetComponent(typeof(DamageNumbers))).StartCoroutine(((DamageNumbers)instance.GetComponent(typeof(DamageNumbers))).Up(10, 0.1f, 0.1f));
 				yield return null;
 				Destroy(instance);
 			}
 			if (preloadPrefab[index].name=="enemyBubble") 
 			{
-				((EnemyBubble)(((MonoBehaviour)instance.GetComponent(typeof(EnemyBubble))))).target = instance.transform;
-				((EnemyBubble)(((MonoBehaviour)instance.GetComponent(typeof(EnemyBubble))))).StartCoroutine(((EnemyBubble)(((MonoBehaviour)instance.GetComponent(typeof(EnemyBubble))))).Up(1, 1, 1));
+				((EnemyBubble)instance.GetComponent(typeof(EnemyBubble))).target = instance.transform;
+				((EnemyBubble)instance.GetComponent(typeof(EnemyBubble))).StartCoroutine(((EnemyBubble)instance.GetComponent(typeof(EnemyBubble))).Up(1, 1, 1));
 				yield return null;
 				Destroy(instance);
 			}
 			if (preloadPrefab[index].name=="enemyLifeBar") 
 			{
-				((EnemyLifeBar)(((MonoBehaviour)instance.GetComponent(typeof(EnemyLifeBar))))).target = instance.transform;
-				((EnemyLifeBar)(((MonoBehaviour)instance.GetComponent(typeof(EnemyLifeBar))))).StartCoroutine(((EnemyLifeBar)(((MonoBehaviour)instance.GetComponent(typeof(EnemyLifeBar))))).Up(1, 1, 1));
+				((EnemyLifeBar)instance.GetComponent(typeof(EnemyLifeBar))).target = instance.transform;
+				((EnemyLifeBar)instance.GetComponent(typeof(EnemyLifeBar))).StartCoroutine(((EnemyLifeBar)instance.GetComponent(typeof(EnemyLifeBar))).Up(1, 1, 1));
 				yield return null;
 				Destroy(instance);
 			}
@@ -706,24 +705,24 @@ quaternion.eulerAngles=eulerAngles;
 	public virtual void SetAircraft (Vector3 position)
 	{
 		aircraftInstance = (GameObject)Instantiate(aircraftPrefab, position, Quaternion.identity);
-		((Professor)(((MonoBehaviour)aircraftInstance.GetComponent(typeof(Professor))))).numberOfWaypoints = numberOfWaypoints;
-		((Professor)(((MonoBehaviour)aircraftInstance.GetComponent(typeof(Professor))))).waypoints = waypoints;
-		((Professor)(((MonoBehaviour)aircraftInstance.GetComponent(typeof(Professor))))).waypointsSpawnRadius = waypointsSpawnRadius;
-		((Professor)(((MonoBehaviour)aircraftInstance.GetComponent(typeof(Professor))))).waypointsAreaToCalculateDistribution = waypointsAreaToCalculateDistribution;
+		((Professor)aircraftInstance.GetComponent(typeof(Professor))).numberOfWaypoints = numberOfWaypoints;
+		((Professor)aircraftInstance.GetComponent(typeof(Professor))).waypoints = waypoints;
+		((Professor)aircraftInstance.GetComponent(typeof(Professor))).waypointsSpawnRadius = waypointsSpawnRadius;
+		((Professor)aircraftInstance.GetComponent(typeof(Professor))).waypointsAreaToCalculateDistribution = waypointsAreaToCalculateDistribution;
 		aircraftInstance.gameObject.name="Aircraft";
-		((Professor)(((MonoBehaviour)aircraftInstance.GetComponent(typeof(Professor))))).StartCoroutine(((Professor)(((MonoBehaviour)aircraftInstance.GetComponent(typeof(Professor))))).StartAircraft());
+		((Professor)aircraftInstance.GetComponent(typeof(Professor))).StartCoroutine(((Professor)aircraftInstance.GetComponent(typeof(Professor))).StartAircraft());
 	}
 
 	public virtual void SetUfo (Vector3 position)
 	{
 		ufoInstance = (GameObject)Instantiate(ufoPrefab, position, Quaternion.identity);
-		((Ufo)(((MonoBehaviour)ufoInstance.GetComponent(typeof(Ufo))))).numberOfWaypoints = numberOfWaypoints;
-		((Ufo)(((MonoBehaviour)ufoInstance.GetComponent(typeof(Ufo))))).waypoints = waypoints;
-		((Ufo)(((MonoBehaviour)ufoInstance.GetComponent(typeof(Ufo))))).waypointsSpawnRadius = waypointsSpawnRadius;
-		((Ufo)(((MonoBehaviour)ufoInstance.GetComponent(typeof(Ufo))))).waypointsRadiusToCheck = waypointsRadiusToCheck;
-		((Ufo)(((MonoBehaviour)ufoInstance.GetComponent(typeof(Ufo))))).waypointsAreaToCalculateDistribution = waypointsAreaToCalculateDistribution;
+		((Ufo)ufoInstance.GetComponent(typeof(Ufo))).numberOfWaypoints = numberOfWaypoints;
+		((Ufo)ufoInstance.GetComponent(typeof(Ufo))).waypoints = waypoints;
+		((Ufo)ufoInstance.GetComponent(typeof(Ufo))).waypointsSpawnRadius = waypointsSpawnRadius;
+		((Ufo)ufoInstance.GetComponent(typeof(Ufo))).waypointsRadiusToCheck = waypointsRadiusToCheck;
+		((Ufo)ufoInstance.GetComponent(typeof(Ufo))).waypointsAreaToCalculateDistribution = waypointsAreaToCalculateDistribution;
 		ufoInstance.gameObject.name="ufo";
-		((Ufo)(((MonoBehaviour)ufoInstance.GetComponent(typeof(Ufo))))).StartCoroutine(((Ufo)(((MonoBehaviour)ufoInstance.GetComponent(typeof(Ufo))))).StartUfo());
+		((Ufo)ufoInstance.GetComponent(typeof(Ufo))).StartCoroutine(((Ufo)ufoInstance.GetComponent(typeof(Ufo))).StartUfo());
 		MIRODEX_Camera.Instance.ufo = ufoInstance.transform;
 	}
 
