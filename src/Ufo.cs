@@ -126,7 +126,7 @@ public class Ufo : MonoBehaviour {
 		this.agent = (NavMeshAgent)this.gameObject.GetComponent(typeof(NavMeshAgent));
 		// The player is found by the name its spawned clone gets. That clone must already exist
 		// when Awake runs.
-		this.playerPosition = GameObject.Find(RuntimeServices.op_Addition(GameManager.Instance.selectedPlayer.name, "(Clone)")).transform;
+		this.playerPosition = GameObject.Find(GameManager.Instance.selectedPlayer.name + "(Clone)").transform;
 		this.enemiesTotalFreq = this.SortFrequencies(this.enemiesFrequencies);
 		this.enemiesToSpawn = this.maxEnemies - this.enemies;
 		this.spawnTimeCalculated = this.spawnTime;
@@ -174,12 +174,12 @@ public class Ufo : MonoBehaviour {
 	public virtual float SortFrequencies(float[] frequencies)
 	{
 		float total = default(float);
-		for (int i = 0; i < ((global::System.Array)frequencies).Length; i++)
+		for (int i = 0; i < frequencies.Length; i++)
 		{
 			total += frequencies[i];
 		}
 		float accum = 0f;
-		for (int i = 0; i < ((global::System.Array)frequencies).Length; i++)
+		for (int i = 0; i < frequencies.Length; i++)
 		{
 			frequencies[i] = frequencies[i] + accum;
 			accum = frequencies[i];
@@ -193,9 +193,9 @@ public class Ufo : MonoBehaviour {
 	/// </summary>
 	public virtual int SelectRandomItem(float[] frequencies, float totalFrecuencies)
 	{
-		float rand = UnityEngine.Random.Range((float)0, totalFrecuencies);
+		float rand = UnityEngine.Random.Range(0f, totalFrecuencies);
 		int item = -1;
-		for (int i = 0; i < ((global::System.Array)frequencies).Length; i++)
+		for (int i = 0; i < frequencies.Length; i++)
 		{
 			if (!(rand > frequencies[i]))
 			{
@@ -215,7 +215,7 @@ public class Ufo : MonoBehaviour {
 		this.hits = number;
 		for (int i = 0; i < number; i++)
 		{
-			if ((UnityEngine.Object)this.smokePoints[i].FindChild("smokeBoss(Clone)") == (UnityEngine.Object)null)
+			if (this.smokePoints[i].FindChild("smokeBoss(Clone)") == null)
 			{
 				this.smokeInstance = (GameObject)UnityEngine.Object.Instantiate(this.smokePrefab, this.smokePoints[i].position, this.smokePoints[i].rotation);
 				this.smokeInstance.transform.parent = this.smokePoints[i];
@@ -283,21 +283,21 @@ public class Ufo : MonoBehaviour {
 					// landing.
 					this.areaBlockerInstance = (GameObject)UnityEngine.Object.Instantiate(this.areaBlockerPrefab, hit.point, Quaternion.identity);
 					((CapsuleCollider)this.areaBlockerInstance.GetComponent(typeof(CapsuleCollider))).radius = this.radiusSpawn;
-					this.spawnInstance = (GameObject)UnityEngine.Object.Instantiate(prefabToSpawn, this.transform.position - this.transform.up * 0.5f, Quaternion.LookRotation(new Vector3((float)0, (float)0, (float)(-1))));
+					this.spawnInstance = (GameObject)UnityEngine.Object.Instantiate(prefabToSpawn, this.transform.position - this.transform.up * 0.5f, Quaternion.LookRotation(new Vector3(0, 0, -1)));
 					this.spawnInstance.transform.localScale = new Vector3(0.1f, 0.1f, 0.1f);
 					float spawnShiftY = ((EnemyIA)spawnInstance.GetComponent(typeof(EnemyIA))).spawnShiftY;
 					// The player is pushed only if they were already on the spot when the drop
 					// began. The overlap result is refreshed only while that condition and blocked
 					// both hold.
 					Collider[] colliders = Physics.OverlapSphere(hit.point, this.radiusSpawn * 1.1f, CalculateLayerMask("Player"));
-					if (((global::System.Array)colliders).Length > 0)
+					if (colliders.Length > 0)
 					{
 						this.initialBlocked = true;
 					}
 					this.spawning = true;
 					while (this.spawning)
 					{
-						if (((global::System.Array)colliders).Length == 0)
+						if (colliders.Length == 0)
 						{
 							this.blocked = false;
 						}
@@ -334,7 +334,7 @@ public class Ufo : MonoBehaviour {
 							Vector3 spawnPosition = this.spawnInstance.transform.position;
 							spawnPosition.y = newPosY;
 							this.spawnInstance.transform.position = spawnPosition;
-							float newScale = Mathf.SmoothDamp(spawnInstance.transform.localScale.x, (float)1, ref scaleSpeed, this.spawnTimeCalculated);
+							float newScale = Mathf.SmoothDamp(spawnInstance.transform.localScale.x, 1f, ref scaleSpeed, this.spawnTimeCalculated);
 							Vector3 spawnScale = this.spawnInstance.transform.localScale;
 							spawnScale.x = newScale;
 							this.spawnInstance.transform.localScale = spawnScale;
@@ -375,7 +375,7 @@ public class Ufo : MonoBehaviour {
 								Vector3 landedPosition = this.spawnInstance.transform.position;
 								landedPosition.y = hit.point.y + spawnShiftY;
 								this.spawnInstance.transform.position = landedPosition;
-								this.spawnInstance.transform.localScale = new Vector3((float)1, (float)1, (float)1);
+								this.spawnInstance.transform.localScale = new Vector3(1, 1, 1);
 								((EnemyIA)spawnInstance.GetComponent(typeof(EnemyIA))).StartCoroutine(((EnemyIA)spawnInstance.GetComponent(typeof(EnemyIA))).SpawnConfigurationOff(0));
 								if (GameManager.Instance.survivalMode)
 								{
@@ -408,10 +408,10 @@ public class Ufo : MonoBehaviour {
 		// one of the listed tags, or when no Scenario ground lies below it. The UFO flies fast to
 		// the least crowded waypoint and tries again.
 		this.State = UfoState.MovingAlternativeToSpawn;
-		this.agent.speed = this.speed * (float)this.MovingAlternativeToSpawnSpeedMultiplicator;
-		this.agent.acceleration = this.acceleration * (float)this.MovingAlternativeToSpawnAccelerationMultiplicator;
+		this.agent.speed = this.speed * this.MovingAlternativeToSpawnSpeedMultiplicator;
+		this.agent.acceleration = this.acceleration * this.MovingAlternativeToSpawnAccelerationMultiplicator;
 		this.waypointToGo = this.SelectWaypointLessPopulated();
-		yield return this.StartCoroutine(this.MoveTo(this.PositionPlusRandom2D(this.waypoints[this.waypointToGo].transform.position, this.waypointsSpawnRadius[this.waypointToGo]), (float)2));
+		yield return this.StartCoroutine(this.MoveTo(this.PositionPlusRandom2D(this.waypoints[this.waypointToGo].transform.position, this.waypointsSpawnRadius[this.waypointToGo]), 2));
 		this.agent.speed = this.speed;
 		this.agent.acceleration = this.acceleration;
 		yield return this.StartCoroutine(this.Spawn(prefabToSpawn, state));
@@ -423,24 +423,24 @@ public class Ufo : MonoBehaviour {
 		while (this.State == UfoState.Patrolling)
 		{
 			this.waypointToGo = UnityEngine.Random.Range(0, this.numberOfWaypoints);
-			yield return this.StartCoroutine(this.MoveToInertia(this.PositionPlusRandom2D(this.waypoints[this.waypointToGo].transform.position, this.waypointsSpawnRadius[this.waypointToGo]), (float)2));
+			yield return this.StartCoroutine(this.MoveToInertia(this.PositionPlusRandom2D(this.waypoints[this.waypointToGo].transform.position, this.waypointsSpawnRadius[this.waypointToGo]), 2));
 		}
 	}
 
 	public virtual IEnumerator MoveToSpawn(GameObject prefab, int state)
 	{
 		this.State = UfoState.MovingToSpawn;
-		this.agent.speed = this.speed * (float)this.MovingToSpawnSpeedMultiplicator;
-		this.agent.acceleration = this.acceleration * (float)this.MovingoSpawnAccelerationMultiplicator;
+		this.agent.speed = this.speed * this.MovingToSpawnSpeedMultiplicator;
+		this.agent.acceleration = this.acceleration * this.MovingoSpawnAccelerationMultiplicator;
 		// Special drops never use the prefab named "enemy10". The code rerolls once per frame
 		// until it gets another prefab.
 		while (prefab.name == "enemy10" && state == 1)
 		{
-			prefab = (GameObject)this.enemiesPrefab[this.SelectRandomItem(this.enemiesFrequencies, this.enemiesTotalFreq)];
+			prefab = this.enemiesPrefab[this.SelectRandomItem(this.enemiesFrequencies, this.enemiesTotalFreq)];
 			yield return null;
 		}
 		this.waypointToGo = this.SelectWaypointLessPopulated();
-		yield return this.StartCoroutine(this.MoveToInertia(this.PositionPlusRandom2D(this.waypoints[this.waypointToGo].transform.position, this.waypointsSpawnRadius[this.waypointToGo]), (float)2));
+		yield return this.StartCoroutine(this.MoveToInertia(this.PositionPlusRandom2D(this.waypoints[this.waypointToGo].transform.position, this.waypointsSpawnRadius[this.waypointToGo]), 2));
 		yield return this.StartCoroutine(this.Spawn(prefab, state));
 		// Speed and acceleration go back to normal only after the spawn has finished.
 		this.agent.speed = this.speed;
@@ -452,7 +452,7 @@ public class Ufo : MonoBehaviour {
 	/// </summary>
 	public virtual IEnumerator MoveTo(Vector3 position, float verticalShift)
 	{
-		yield return (object)this.agent.SetDestination(position + Vector3.up * verticalShift);
+		yield return this.agent.SetDestination(position + Vector3.up * verticalShift);
 		this.moving = true;
 		while (this.moving)
 		{
@@ -460,7 +460,7 @@ public class Ufo : MonoBehaviour {
 			{
 				this.moving = false;
 			}
-			yield return (object)default(bool);
+			yield return default(bool);
 		}
 	}
 
@@ -471,14 +471,14 @@ public class Ufo : MonoBehaviour {
 	public virtual IEnumerator MoveToInertia(Vector3 position, float verticalShift)
 	{
 		this.moving = true;
-		yield return (object)this.agent.SetDestination(position + Vector3.up * verticalShift);
+		yield return this.agent.SetDestination(position + Vector3.up * verticalShift);
 		while (this.moving)
 		{
 			if (!(this.agent.remainingDistance >= 0.5f))
 			{
 				this.moving = false;
 			}
-			yield return (object)default(bool);
+			yield return default(bool);
 		}
 	}
 
@@ -527,7 +527,7 @@ public class Ufo : MonoBehaviour {
 				{
 					if (this.State != UfoState.Spawning)
 					{
-						yield return this.StartCoroutine(this.MoveToSpawn((GameObject)this.enemiesPrefab[this.SelectRandomItem(this.enemiesFrequencies, this.enemiesTotalFreq)], 1));
+						yield return this.StartCoroutine(this.MoveToSpawn(this.enemiesPrefab[this.SelectRandomItem(this.enemiesFrequencies, this.enemiesTotalFreq)], 1));
 						this.specialQueue = false;
 					}
 				}
@@ -535,7 +535,7 @@ public class Ufo : MonoBehaviour {
 				{
 					if (this.State != UfoState.Spawning)
 					{
-						yield return this.StartCoroutine(this.MoveToSpawn((GameObject)this.enemiesPrefab[this.SelectRandomItem(this.enemiesFrequencies, this.enemiesTotalFreq)], 0));
+						yield return this.StartCoroutine(this.MoveToSpawn(this.enemiesPrefab[this.SelectRandomItem(this.enemiesFrequencies, this.enemiesTotalFreq)], 0));
 					}
 				}
 				yield return null;
@@ -552,7 +552,7 @@ public class Ufo : MonoBehaviour {
 		{
 			this.agent.Stop();
 			this.agent.ResetPath();
-			yield return this.StartCoroutine(this.MoveToSpawn((GameObject)this.enemiesPrefab[this.SelectRandomItem(this.enemiesFrequencies, this.enemiesTotalFreq)], 1));
+			yield return this.StartCoroutine(this.MoveToSpawn(this.enemiesPrefab[this.SelectRandomItem(this.enemiesFrequencies, this.enemiesTotalFreq)], 1));
 			this.StartCoroutine(this.CheckNumberOfEnemies());
 		}
 		else
@@ -585,18 +585,16 @@ public class Ufo : MonoBehaviour {
 	public virtual int SelectWaypointLessPopulated()
 	{
 		int newWaypoint = default(int);
-		float v = this.maxEnemies;
-		int rand = UnityEngine.Random.Range(0, this.numberOfWaypoints);
-		int num = default(int);
-		num += rand;
-		for (int i = 0; i < ((global::System.Array)this.waypoints).Length; i++)
+		float lowestDensity = this.maxEnemies;
+		int waypointIndex = UnityEngine.Random.Range(0, this.numberOfWaypoints);
+		for (int i = 0; i < this.waypoints.Length; i++)
 		{
-			if (num >= ((global::System.Array)this.waypoints).Length)
+			if (waypointIndex >= this.waypoints.Length)
 			{
-				num -= ((global::System.Array)this.waypoints).Length;
+				waypointIndex -= this.waypoints.Length;
 			}
-			Collider[] localColliders = Physics.OverlapSphere(this.waypoints[num].transform.position, this.waypointsRadiusToCheck[num], CalculateLayerMask("Enemy"));
-			float enemiesInWaypoint = ((global::System.Array)localColliders).Length;
+			Collider[] localColliders = Physics.OverlapSphere(this.waypoints[waypointIndex].transform.position, this.waypointsRadiusToCheck[waypointIndex], CalculateLayerMask("Enemy"));
+			float enemiesInWaypoint = localColliders.Length;
 			// An empty waypoint counts as 1e-6 enemies, so several empty waypoints still compete
 			// by area, and the larger area gives the lower density. For example, 2 enemies over an
 			// area of 4 scores 0.5.
@@ -604,12 +602,12 @@ public class Ufo : MonoBehaviour {
 			{
 				enemiesInWaypoint = 1E-06f;
 			}
-			if (!(enemiesInWaypoint / this.waypointsAreaToCalculateDistribution[num] >= v))
+			if (!(enemiesInWaypoint / this.waypointsAreaToCalculateDistribution[waypointIndex] >= lowestDensity))
 			{
-				v = enemiesInWaypoint / this.waypointsAreaToCalculateDistribution[num];
-				newWaypoint = num;
+				lowestDensity = enemiesInWaypoint / this.waypointsAreaToCalculateDistribution[waypointIndex];
+				newWaypoint = waypointIndex;
 			}
-			num++;
+			waypointIndex++;
 		}
 		return newWaypoint;
 	}
@@ -628,16 +626,16 @@ public class Ufo : MonoBehaviour {
 	/// </summary>
 	public virtual bool Approximately(float x, float y)
 	{
-		float temp;
+		float difference;
 		if (!(x <= y))
 		{
-			temp = x - y;
-			return temp >= 0.01f ? false : true;
+			difference = x - y;
+			return difference >= 0.01f ? false : true;
 		}
 		else
 		{
-			temp = y - x;
-			return temp >= 0.01f ? false : true;
+			difference = y - x;
+			return difference >= 0.01f ? false : true;
 		}
 	}
 }
