@@ -104,12 +104,12 @@ public class Professor : MonoBehaviour
 			totalFrequencies = totalFrequencies + frequencies[i];
 		}
 		
-		float temp = 0;
+		float accum = 0;
 
 		for(int i = 0; i < frequencies.Length; i++)
 		{
-			frequencies[i] = frequencies[i] + temp;
-			temp = frequencies[i];
+			frequencies[i] = frequencies[i] + accum;
+			accum = frequencies[i];
 		}
 		
 		return totalFrequencies;
