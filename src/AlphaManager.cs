@@ -18,12 +18,9 @@ public class AlphaManager : MonoBehaviour
 	{
 		occluded = true;
 		renderer.material.shader = Shader.Find("Custom V2/Transparent Unlit + AlphaBlend (LM)");
-		int value = 1;
 		Color color = renderer.material.color;
-		float color2;
-		color.a = color2 = value;
-		Color color3;
-		renderer.material.color = color3 = color;
+		color.a = 1;
+		renderer.material.color = color;
 		StartCoroutine(Up(0.4f, 0.15f));
 	}
 	
@@ -34,16 +31,12 @@ public class AlphaManager : MonoBehaviour
 		goingUp = true;
 		while (goingUp)
 		{
-			float alpha2;
 			// SmoothDamp smoothing time scales with Time.timeScale, so a timeScale of 0 gives a
 			// zero smoothing time.
-			float alpha = alpha2 = Mathf.SmoothDamp(renderer.material.color.a, percentage, ref aVel, speed * Time.timeScale);
-			Color color;
-			Color color2 = color = renderer.material.color;
-			float color3;
-			color2.a = color3 = alpha;
-			Color color4;
-			renderer.material.color = color4 = color2;
+			float alpha = Mathf.SmoothDamp(renderer.material.color.a, percentage, ref aVel, speed * Time.timeScale);
+			Color color = renderer.material.color;
+			color.a = alpha;
+			renderer.material.color = color;
 			// Up stops easing once alpha is within 10% of the target, e.g. at or below 0.44 for
 			// 0.4.
 			if (!(renderer.material.color.a > percentage * 1.1f))
@@ -79,14 +72,10 @@ public class AlphaManager : MonoBehaviour
 		goingDown = true;
 		while (goingDown)
 		{
-			float alpha2;
-			float alpha = alpha2 = Mathf.SmoothDamp(renderer.material.color.a, 1, ref aVel, speed * Time.timeScale);
-			Color color;
-			Color color2 = color = renderer.material.color;
-			float color3;
-			color2.a = color3 = alpha;
-			Color color4;
-			renderer.material.color = color4 = color2;
+			float alpha = Mathf.SmoothDamp(renderer.material.color.a, 1, ref aVel, speed * Time.timeScale);
+			Color color = renderer.material.color;
+			color.a = alpha;
+			renderer.material.color = color;
 			if (!(renderer.material.color.a < 0.99f))
 			{
 				goingDown = false;

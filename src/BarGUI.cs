@@ -89,8 +89,7 @@ public class BarGUI
 				// The fraction is rescaled so that the result, relative to barArea, equals
 				// barWidthPercentageLogoRelative times the logo height. With barArea 50, logo 40
 				// and a fraction of 0.5, this gives 0.4 × 50 = 20 = 0.5 × 40.
-				var _sizePerc = logo.texture.pixelInset.height / barArea.pixelInset.height * barWidthPercentageLogoRelative;
-				barBackground.sizePercentageHeight = _sizePerc;
+				barBackground.sizePercentageHeight = logo.texture.pixelInset.height / barArea.pixelInset.height * barWidthPercentageLogoRelative;
 				barBackground.sizeRelativeTexture = true;
 				barBackground.setTexture();
 				

@@ -18,9 +18,9 @@ public class BarMarker {
 		float offset = backgroundBar.pixelInset.x - fillBar.pixelInset.x;
 		float result = marker.texture.pixelInset.x + offset;
 		// pixelInset is a Rect struct, so it is copied, edited and assigned back.
-		Rect temp = marker.texture.pixelInset;
-		temp.x = result;
-		marker.texture.pixelInset = temp;
+		Rect inset = marker.texture.pixelInset;
+		inset.x = result;
+		marker.texture.pixelInset = inset;
 	
 	}
 }

@@ -24,8 +24,7 @@ public class ButtonMenu : MonoBehaviour
 				Touch touch = Input.GetTouch(i);
 				// HitTest takes screen coordinates, which is what Touch.position already holds, so
 				// no conversion is needed.
-				bool flag = this.gui.HitTest(touch.position);
-				if (flag)
+				if (this.gui.HitTest(touch.position))
 				{
 					// Fires once per press, on the Began phase only, so a finger held on the
 					// button does not repeat the action.

@@ -22,8 +22,7 @@ public class ButtonPause : MonoBehaviour
 			for (int i = 0; i < Input.touchCount; i++)
 			{
 				Touch touch = Input.GetTouch(i);
-				bool flag = this.gui.HitTest(touch.position);
-				if (flag)
+				if (this.gui.HitTest(touch.position))
 				{
 					if (touch.phase == TouchPhase.Began)
 					{

@@ -25,8 +25,7 @@ public class ScreenAnchor {
 	/// </summary>
 	public virtual void CalculateScreenAnchor()
 	{
-		Point _point = anchorPoint;
-		switch(_point)
+		switch(anchorPoint)
 		{
 			case Point.BottomLeft:
 			{

@@ -45,8 +45,7 @@ public class TextureAnchor {
 		
 		if(texture)
 		{
-			Point _point = textureAnchorPoint;
-			switch(_point)
+			switch(textureAnchorPoint)
 			{
 				case Point.BottomLeft:
 				{

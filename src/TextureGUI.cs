@@ -213,8 +213,7 @@ public class TextureGUI
 		originalOffset = offset;
 		if(texture)
 		{
-			Point _point = textureAnchorPoint;
-			switch(_point)
+			switch(textureAnchorPoint)
 			{
 				case Point.BottomLeft:
 				{

@@ -20,8 +20,7 @@ public class WaterAnimator : MonoBehaviour {
 			displacement += speed * Time.deltaTime;
 			// Keeps the offset in 0 to 1; with a tiled texture the scroll looks continuous.
 			if (displacement > 1) {
-				var diff = displacement - 1;
-				displacement = diff;
+				displacement = displacement - 1;
 			}
 			
 			if (xDisplacement) offset = new Vector2(displacement, 0);
