@@ -15,7 +15,7 @@ public class FPS : MonoBehaviour
 			base.enabled = false;
 			return;
 		}
-		this.timeleft = (float)this.updateInterval;
+		this.timeleft = this.updateInterval;
 		// Until the first interval ends, the text shows the system language.
 		this.guiText.text = Application.systemLanguage.ToString();
 	}
@@ -33,8 +33,8 @@ public class FPS : MonoBehaviour
 		if (!(this.timeleft > 0f))
 		{
 			// Average of the per-frame rates; for example, 30 frames at 60 each gives 60.00.
-			this.guiText.text = Boo.Lang.Runtime.RuntimeServices.op_Addition(string.Empty, (this.accum / (float)this.frames).ToString("f2"));
-			this.timeleft = (float)this.updateInterval;
+			this.guiText.text = (this.accum / this.frames).ToString("f2");
+			this.timeleft = this.updateInterval;
 			this.accum = 0f;
 			this.frames = 0;
 		}

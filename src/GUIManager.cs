@@ -348,11 +348,11 @@ public class GUIManager : MonoBehaviour {
 				startLine = wordBreakpoints[j - 1] + 1;
 				for(k = startLine; k < wordBreakpoints[j] + 1; k++)
 				{
-					linhas[j] = RuntimeServices.op_Addition(linhas[j], RuntimeServices.op_Addition(words[k], " "));
+					linhas[j] = linhas[j] + (words[k] + " ");
 				}
 				if(j != numberOfRows - 1)
 				{
-					linhas[j] = RuntimeServices.op_Addition(linhas[j], "\n");
+					linhas[j] = linhas[j] + "\n";
 				}
 			}
 			// The page count rounds up, so a partial last page still counts. For example, 7 rows
@@ -371,7 +371,7 @@ public class GUIManager : MonoBehaviour {
 					{
 						for(k = LineIterator; k < (j + 1) * maxLinesOfText; k++)
 						{
-							paragraph = RuntimeServices.op_Addition(paragraph, linhas[k]);
+							paragraph = paragraph + linhas[k];
 							LineIterator = k + 1;
 						}
 						paragraphs.Add(paragraph);
@@ -382,7 +382,7 @@ public class GUIManager : MonoBehaviour {
 					{
 						for(k = LineIterator; k < ((j + 1) * maxLinesOfText) - (maxLinesOfText - linhas.Length % maxLinesOfText); k++)
 						{
-							paragraph = RuntimeServices.op_Addition(paragraph, linhas[k]);
+							paragraph = paragraph + linhas[k];
 							LineIterator = k + 1;
 						}
 						paragraphs.Add(paragraph);
@@ -394,7 +394,7 @@ public class GUIManager : MonoBehaviour {
 				{
 					for(k = LineIterator; k < (j + 1) * maxLinesOfText; k++)
 					{
-						paragraph = RuntimeServices.op_Addition(paragraph, linhas[k]);
+						paragraph = paragraph + linhas[k];
 						LineIterator = k + 1;
 					}
 					paragraphs.Add(paragraph);
@@ -442,7 +442,7 @@ public class GUIManager : MonoBehaviour {
 			// On the last page, the stage manager's end-of-dialogue routine runs and the box is
 			// cleared. Otherwise the next page is shown, and the stage manager is given that
 			// page's source entry index.
-			if(currentDialogeText == UnityScript.Lang.Extensions.get_length(dialogueFormat) - 1)
+			if(currentDialogeText == dialogueFormat.Length - 1)
 			{
 				StageManager.Instance.StartCoroutine_Auto(StageManager.Instance.EndDialogue());
 				DisableDialogue();
