@@ -46,11 +46,11 @@ public class Molino : MonoBehaviour {
 	/// Returns true when the values differ by less than 1, e.g. 299.5 and 300.
 	/// </summary>
 	public virtual bool Approximately (float x,float y) {
-		float a = 0f;
+		float diff = 0f;
 		
 		if(x <= y){
-			a = y-x;
-			if(a < 1){
+			diff = y-x;
+			if(diff < 1){
 				return true;
 			}
 			else{
@@ -58,8 +58,8 @@ public class Molino : MonoBehaviour {
 			}
 		}
 		else{
-			a = x-y;
-			if(a < 1){
+			diff = x-y;
+			if(diff < 1){
 				return true;
 			}
 			else{

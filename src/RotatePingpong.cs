@@ -54,12 +54,12 @@ public class RotatePingPong : MonoBehaviour
 		// approaches the target without reaching it.
 		while (yRotating && !Approximately(transform.rotation.eulerAngles.y, angle))
 		{
-			float TranformAngle = Mathf.SmoothDampAngle(transform.rotation.eulerAngles.y, angle, ref yVel, 5);
-			Quaternion TranformAngleT = transform.rotation;
-			Vector3 EulerAngle = TranformAngleT.eulerAngles;
-			EulerAngle.y = TranformAngle;
-			TranformAngleT.eulerAngles = EulerAngle;
-			transform.rotation = TranformAngleT;
+			float newAngle = Mathf.SmoothDampAngle(transform.rotation.eulerAngles.y, angle, ref yVel, 5);
+			Quaternion rotation = transform.rotation;
+			Vector3 eulerAngles = rotation.eulerAngles;
+			eulerAngles.y = newAngle;
+			rotation.eulerAngles = eulerAngles;
+			transform.rotation = rotation;
 			yield return null;
 		}
 		yRotating = false;	
@@ -83,12 +83,12 @@ public class RotatePingPong : MonoBehaviour
 		xRotating = true;
 		while (xRotating && !Approximately(transform.rotation.eulerAngles.x, angle))
 		{
-			float TranformAngle = Mathf.SmoothDampAngle(transform.rotation.eulerAngles.x, angle, ref xVel, 5);
-			Quaternion TranformAngleT = transform.rotation;
-			Vector3 EulerAngle = TranformAngleT.eulerAngles;
-			EulerAngle.x = TranformAngle;
-			TranformAngleT.eulerAngles = EulerAngle;
-			transform.rotation = TranformAngleT;
+			float newAngle = Mathf.SmoothDampAngle(transform.rotation.eulerAngles.x, angle, ref xVel, 5);
+			Quaternion rotation = transform.rotation;
+			Vector3 eulerAngles = rotation.eulerAngles;
+			eulerAngles.x = newAngle;
+			rotation.eulerAngles = eulerAngles;
+			transform.rotation = rotation;
 			yield return null;
 		}
 		xRotating = false;	

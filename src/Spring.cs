@@ -41,10 +41,10 @@ public class Spring : MonoBehaviour {
 			if (Physics.Raycast(rayStartPoint, Vector3.up, out hit, 0.5f, CalculateLayerMask("Enemy"))) {
 				// Assumes every collider on the Enemy layer carries EnemyIA; otherwise this
 				// throws.
-				EnemyIA EnemyIA = (EnemyIA)hit.collider.GetComponent(typeof(EnemyIA));
+				EnemyIA enemy = (EnemyIA)hit.collider.GetComponent(typeof(EnemyIA));
 				// Knockback is applied from one unit below the spring, so the enemy is pushed up
 				// and away.
-				EnemyIA.StartCoroutine(EnemyIA.Damage((int)damage, transform.position-Vector3.up, applyForce, 0));
+				enemy.StartCoroutine(enemy.Damage((int)damage, transform.position-Vector3.up, applyForce, 0));
 				checkingForEnemies = false;
 			}
 			yield return new WaitForFixedUpdate();
