@@ -165,7 +165,7 @@ public class GameManager : MonoBehaviour
 			}
 			// Scale is set near zero rather than to zero; the prior scale was kept in
 			// currentTimeScale so unpausing can restore it.
-			Time.timeScale = 1.000000E-06f;
+			Time.timeScale = 1E-06f;
 			if (StageManager.Instance.audioSource.isPlaying && StageManager.Instance.audioSource.clip != null)
 			{
 				StageManager.Instance.audioSource.Pause();
@@ -201,7 +201,7 @@ public class GameManager : MonoBehaviour
 				this.buttonAPressedBeforeInterrupt = true;
 			}
 			this.currentTimeScale = Time.timeScale;
-			Time.timeScale = 1.000000E-06f;
+			Time.timeScale = 1E-06f;
 			this.showingAdvice = true;
 		}
 	}
@@ -366,7 +366,7 @@ public class GameManager : MonoBehaviour
 		while (percentage < 1)
 		{
 			// The target overshoots 1 so SmoothDamp actually crosses it and the loop can end.
-			percentage = Mathf.SmoothDamp(percentage, 1.100000E+00f, ref perVel, this.shutterSpeed);
+			percentage = Mathf.SmoothDamp(percentage, 1.1f, ref perVel, this.shutterSpeed);
 			this.shutter.SetShutter(percentage);
 			yield return null;
 		}
@@ -380,7 +380,7 @@ public class GameManager : MonoBehaviour
 		while (percentage > 0)
 		{
 			// The target is below 0 for the same reason, so the loop ends at a closed shutter.
-			percentage = Mathf.SmoothDamp(percentage, -1.000000E-01f, ref perVel, this.shutterSpeed);
+			percentage = Mathf.SmoothDamp(percentage, -0.1f, ref perVel, this.shutterSpeed);
 			this.shutter.SetShutter(percentage);
 			yield return null;
 		}
