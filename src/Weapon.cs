@@ -424,42 +424,42 @@ public class Weapon : MonoBehaviour
             if (activeWeapon.type == Type.Light) {
                 if (MIRODEX_Animator.Instance.State == CharacterState.Attacking) {
                     attackAngle = lightAttackAngle[0];
-                    damage = (float)PlayerStats.Instance.str * (float)activeWeapon.attack1;
+                    damage = PlayerStats.Instance.str * activeWeapon.attack1;
                     range = activeWeapon.range;
-                    applyForce = (float)activeWeapon.force;
+                    applyForce = activeWeapon.force;
                 }
                 // Attacking2 and Attacking3 do not set range, so they keep the value set by the
                 // previous state.
                 if (MIRODEX_Animator.Instance.State == CharacterState.Attacking2) {
                     attackAngle = lightAttackAngle[1];
-                    damage = (float)PlayerStats.Instance.str * (float)activeWeapon.attack2;
-                    applyForce = (float)activeWeapon.force * 1.25f;
+                    damage = PlayerStats.Instance.str * activeWeapon.attack2;
+                    applyForce = activeWeapon.force * 1.25f;
                 }
                 if (MIRODEX_Animator.Instance.State == CharacterState.Attacking3) {
                     attackAngle = lightAttackAngle[2];
-                    damage = (float)PlayerStats.Instance.str * (float)activeWeapon.attack3;
-                    applyForce = (float)activeWeapon.force * 2;
+                    damage = PlayerStats.Instance.str * activeWeapon.attack3;
+                    applyForce = activeWeapon.force * 2;
                 }
                 if (MIRODEX_Animator.Instance.State == CharacterState.AttackingCharge) {
                     attackAngle = lightAttackAngle[3];
-                    damage = (float)PlayerStats.Instance.str * (float)activeWeapon.charge;
-                    applyForce = (float)activeWeapon.force * 4;
+                    damage = PlayerStats.Instance.str * activeWeapon.charge;
+                    applyForce = activeWeapon.force * 4;
                 }
             }
             if (activeWeapon.type == Type.Heavy) {
                 if (MIRODEX_Animator.Instance.State == CharacterState.Attacking) {
                     attackAngle = heavyAttackAngle[0];
                     range = activeWeapon.range;
-                    damage = (float)PlayerStats.Instance.str * (float)activeWeapon.attack1;
-                    applyForce = (float)activeWeapon.force;
+                    damage = PlayerStats.Instance.str * activeWeapon.attack1;
+                    applyForce = activeWeapon.force;
                 }
                 if (MIRODEX_Animator.Instance.State == CharacterState.AttackingCharge) {
                     attackAngle = heavyAttackAngle[1];
                     // A heavy charge reaches 1.5× the weapon range, and its 360° arc hits
                     // everything in the sphere.
                     range = activeWeapon.range * 1.5f;
-                    damage = (float)PlayerStats.Instance.str * (float)activeWeapon.charge;
-                    applyForce = (float)activeWeapon.force * 6;
+                    damage = PlayerStats.Instance.str * activeWeapon.charge;
+                    applyForce = activeWeapon.force * 6;
                 }
             }            
             Vector3 directionToTarget = new Vector3();
@@ -475,16 +475,16 @@ public class Weapon : MonoBehaviour
                     // example, a 90° light attack hits within 45° left or right.
                     if (angleToTarget < attackAngle * 0.5f){
                         if (colliders[i].tag == "Enemy") {
-                            EnemyIA EnemyIA = (EnemyIA)colliders[i].GetComponent(typeof(EnemyIA));
-                            if (EnemyIA.lastAttackId != attackId){
+                            EnemyIA enemyIA = (EnemyIA)colliders[i].GetComponent(typeof(EnemyIA));
+                            if (enemyIA.lastAttackId != attackId){
                                 int type = new int();
-                                EnemyIA.lastAttackId = attackId;
+                                enemyIA.lastAttackId = attackId;
                                 if (activeWeapon.type == Type.Light) type = 0;
                                 if (activeWeapon.type == Type.Heavy) type = 1;
                                 if (activeWeapon.type == Type.Gun) type = 2;
                                 // Damage is the player's strength times the weapon value,
                                 // truncated to an int. Type 0, 1 or 2 means light, heavy or gun.
-                                EnemyIA.StartCoroutine_Auto(EnemyIA.Damage((int)damage, transform.position, applyForce, type));
+                                enemyIA.StartCoroutine_Auto(enemyIA.Damage((int)damage, transform.position, applyForce, type));
                             }
                         }
                         if (colliders[i].tag == "Boss") {
