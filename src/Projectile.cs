@@ -324,29 +324,29 @@ public class Projectile : MonoBehaviour
 		if(trailEnable)
 			trail.enabled = false;
 		
-		EnemyIA tempEnemyIA = null;
+		EnemyIA enemyIA = null;
 		if(hit.collider.tag == "Enemy")
-			tempEnemyIA = (EnemyIA) hit.collider.GetComponent(typeof(EnemyIA));
+			enemyIA = (EnemyIA) hit.collider.GetComponent(typeof(EnemyIA));
 	
-		BossIA tempBossIA = null;
+		BossIA bossIA = null;
 		if(hit.collider.tag == "Boss")
 		{
-			tempBossIA = null;
+			bossIA = null;
 			// The boss hierarchy is one level deeper on stage 4, so BossIA is looked up on a
 			// different ancestor.
 			if(StageManager.Instance.stage!=4)
-				tempBossIA = (BossIA) hit.transform.parent.transform.parent.GetComponent(typeof(BossIA));
+				bossIA = (BossIA) hit.transform.parent.transform.parent.GetComponent(typeof(BossIA));
 			else
-				tempBossIA = (BossIA) hit.transform.parent.transform.parent.transform.parent.GetComponent(typeof(BossIA));
+				bossIA = (BossIA) hit.transform.parent.transform.parent.transform.parent.GetComponent(typeof(BossIA));
 		}
 		
 		if(projectileName == "crossbowArrow(Clone)")
 		{
 			//Dies
 			if(hit.collider.tag == "Enemy")
-				tempEnemyIA.StartCoroutine(tempEnemyIA.Damage((int)damage, transform.position, applyForce, 2));
+				enemyIA.StartCoroutine(enemyIA.Damage((int)damage, transform.position, applyForce, 2));
 			if(hit.collider.tag == "Boss")
-				tempBossIA.Damage((int)damage, transform.position, applyForce);
+				bossIA.Damage((int)damage, transform.position, applyForce);
 			
 			// The arrow stays stuck in the target for 0.25 s before removal.
 			Destroy(this.gameObject, 0.25f);
@@ -364,9 +364,9 @@ public class Projectile : MonoBehaviour
 		if(projectileName == "sniperBullet(Clone)")
 		{
 			if(hit.collider.tag == "Enemy")
-				tempEnemyIA.StartCoroutine(tempEnemyIA.Damage((int)damage, transform.position, applyForce, 2));
+				enemyIA.StartCoroutine(enemyIA.Damage((int)damage, transform.position, applyForce, 2));
 			if(hit.collider.tag == "Boss")
-				tempBossIA.Damage((int)damage, transform.position, applyForce);
+				bossIA.Damage((int)damage, transform.position, applyForce);
 			
 			Destroy(this.gameObject);
 		}
@@ -375,14 +375,14 @@ public class Projectile : MonoBehaviour
 		if(projectileName == "crossbowArrowEnemy(Clone)")
 		{
 			//Dies
-			tempEnemyIA.StartCoroutine(tempEnemyIA.Damage((int)(damage * damageFromEnemyToEnemyMultiplier), transform.position, applyForce, 2));
+			enemyIA.StartCoroutine(enemyIA.Damage((int)(damage * damageFromEnemyToEnemyMultiplier), transform.position, applyForce, 2));
 			
 			Destroy(this.gameObject, 0.25f);
 		}
 		
 		if(projectileName == "sniperBulletEnemy(Clone)")
 		{
-			tempEnemyIA.StartCoroutine(tempEnemyIA.Damage((int)(damage * damageFromEnemyToEnemyMultiplier), transform.position, applyForce, 2));
+			enemyIA.StartCoroutine(enemyIA.Damage((int)(damage * damageFromEnemyToEnemyMultiplier), transform.position, applyForce, 2));
 			
 			Destroy(this.gameObject);
 		}
@@ -525,9 +525,9 @@ public class Projectile : MonoBehaviour
 	//Returns the layer mask of the layer called name using the old way
 	public int CalculateLayerMask(string name)
 	{
-		int layerMask = LayerMask.NameToLayer(name);
+		int layer = LayerMask.NameToLayer(name);
     	// Converts a layer index to a bit mask, e.g. layer 8 gives 256.
-    	return 1 << layerMask;
+    	return 1 << layer;
 	}
 	
 	//Merges two layerMask in one using the old way
