@@ -67,10 +67,10 @@ public class Item : MonoBehaviour {
 					if (transform.position.y <= hit.point.y + pivotShift)
 					{
 						falling = false;
-						float localY = hit.point.y + pivotShift;
-						Vector3 localposition = transform.position;
-						localposition.y = localY;
-						transform.position = localposition;
+						float groundedY = hit.point.y + pivotShift;
+						Vector3 position = transform.position;
+						position.y = groundedY;
+						transform.position = position;
 					}
 				}
 				yield return new WaitForFixedUpdate();
@@ -90,21 +90,19 @@ public class Item : MonoBehaviour {
 		// 0.21, or 0.05 above the ground. A random offset of ±0.05 then places it 0 to 0.1 above
 		// the ground, so markers of items lying together get different heights.
 		itemPlaneEffectInstance = (GameObject)Instantiate(itemPlaneEffectPrefab, transform.position - Vector3.up * (pivotShift - planeEffectShift) + Vector3.up * Random.Range(-planeEffectShift, planeEffectShift), transform.rotation);
-		int localz = 0;
 		// Zeroes the x and z components of the quaternion itself, not Euler angles.
-		Quaternion localrotation = itemPlaneEffectInstance.transform.rotation;
-		localrotation.z = (float)localz;
-		itemPlaneEffectInstance.transform.rotation = localrotation;
-		int localx = 0;
-		Quaternion localrotation2 = itemPlaneEffectInstance.transform.rotation;
-		localrotation2.x = (float)localx;
-		itemPlaneEffectInstance.transform.rotation = localrotation2;
+		Quaternion markerRotation = itemPlaneEffectInstance.transform.rotation;
+		markerRotation.z = 0;
+		itemPlaneEffectInstance.transform.rotation = markerRotation;
+		Quaternion markerRotation2 = itemPlaneEffectInstance.transform.rotation;
+		markerRotation2.x = 0;
+		itemPlaneEffectInstance.transform.rotation = markerRotation2;
 		StartCoroutine(ScalePlane());
 		while (rotating)
 		{
 			// Each tick turns 0.05 * 45 = 2.25 degrees, and a tick comes every 0.05 s, which gives
 			// 45 degrees per second.
-			transform.Rotate(Vector3.up * 0.05f * (float)rotationSpeed);
+			transform.Rotate(Vector3.up * 0.05f * rotationSpeed);
 			if (Time.time > startTime + lifeTime - scaleDownTime && temporal)
 			{
 				StartCoroutine(ScaleDown());
@@ -123,14 +121,14 @@ public class Item : MonoBehaviour {
 		scaling = true;
 		while (scaling)
 		{
-			float localx = Mathf.SmoothDamp(itemPlaneEffectInstance.transform.localScale.x, maxScaleSize, ref sVel, scaleTime);
-			Vector3 locallocalScale = itemPlaneEffectInstance.transform.localScale;
-			locallocalScale.x = localx;
-			itemPlaneEffectInstance.transform.localScale = locallocalScale;
-			float localz = itemPlaneEffectInstance.transform.localScale.x;
-			Vector3 locallocalScale2 = itemPlaneEffectInstance.transform.localScale;
-			locallocalScale2.z = localz;
-			itemPlaneEffectInstance.transform.localScale = locallocalScale2;
+			float markerX = Mathf.SmoothDamp(itemPlaneEffectInstance.transform.localScale.x, maxScaleSize, ref sVel, scaleTime);
+			Vector3 markerScale = itemPlaneEffectInstance.transform.localScale;
+			markerScale.x = markerX;
+			itemPlaneEffectInstance.transform.localScale = markerScale;
+			float markerZ = itemPlaneEffectInstance.transform.localScale.x;
+			Vector3 markerScale2 = itemPlaneEffectInstance.transform.localScale;
+			markerScale2.z = markerZ;
+			itemPlaneEffectInstance.transform.localScale = markerScale2;
 			// SmoothDamp only approaches its target, so the loop stops at 99% of maxScaleSize
 			// instead of waiting for an exact match.
 			if (itemPlaneEffectInstance.transform.localScale.x >= maxScaleSize * 0.99f) scaling = false;
@@ -146,29 +144,29 @@ public class Item : MonoBehaviour {
 		scalingDown = true;
 		while (scalingDown)
 		{
-			float localx = Mathf.SmoothDamp(transform.localScale.x, 0, ref sVel, scaleDownTime);
-			Vector3 locallocalScale = transform.localScale;
-			locallocalScale.x = localx;
-			transform.localScale = locallocalScale;
-			float localy = transform.localScale.x;
-			Vector3 locallocalScale2 = transform.localScale;
-			locallocalScale2.y = localy;
-			transform.localScale = locallocalScale2;
-			float localz = transform.localScale.x;
-			Vector3 locallocalScale3 = transform.localScale;
-			locallocalScale3.z = localz;
-			transform.localScale = locallocalScale3;
+			float itemX = Mathf.SmoothDamp(transform.localScale.x, 0, ref sVel, scaleDownTime);
+			Vector3 itemScale = transform.localScale;
+			itemScale.x = itemX;
+			transform.localScale = itemScale;
+			float itemY = transform.localScale.x;
+			Vector3 itemScale2 = transform.localScale;
+			itemScale2.y = itemY;
+			transform.localScale = itemScale2;
+			float itemZ = transform.localScale.x;
+			Vector3 itemScale3 = transform.localScale;
+			itemScale3.z = itemZ;
+			transform.localScale = itemScale3;
 			// Ties the marker to the item's scale. At item scale 0.5 the marker is 0.5 *
 			// maxScaleSize wide. This matches the grown marker only while the item's starting
 			// scale is 1.
-			float localx2 = maxScaleSize * transform.localScale.x;
-			Vector3 locallocalScale4 = itemPlaneEffectInstance.transform.localScale;
-			locallocalScale4.x = localx2;
-			itemPlaneEffectInstance.transform.localScale = locallocalScale4;
-			float localz2 = maxScaleSize * transform.localScale.x;
-			Vector3 locallocalScale5 = itemPlaneEffectInstance.transform.localScale;
-			locallocalScale5.z = localz2;
-			itemPlaneEffectInstance.transform.localScale = locallocalScale5;
+			float markerX = maxScaleSize * transform.localScale.x;
+			Vector3 markerScale = itemPlaneEffectInstance.transform.localScale;
+			markerScale.x = markerX;
+			itemPlaneEffectInstance.transform.localScale = markerScale;
+			float markerZ = maxScaleSize * transform.localScale.x;
+			Vector3 markerScale2 = itemPlaneEffectInstance.transform.localScale;
+			markerScale2.z = markerZ;
+			itemPlaneEffectInstance.transform.localScale = markerScale2;
 			// The end test compares the item's scale with 5% of maxScaleSize. DeleteTimeUp then
 			// destroys the object, and that ends this coroutine.
 			if (transform.localScale.x <= maxScaleSize * 0.05f)
@@ -216,8 +214,8 @@ public class Item : MonoBehaviour {
 	/// </summary>
 	public virtual int CalculateLayerMask(string name)
 	{
-		int num = LayerMask.NameToLayer(name);
-		return (1 << num);
+		int layer = LayerMask.NameToLayer(name);
+		return (1 << layer);
 	}
 	/// <summary>
 	/// Effects are picked by the exact instance name, including the "(Clone)" suffix that
