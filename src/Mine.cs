@@ -30,7 +30,7 @@ public class Mine : MonoBehaviour {
 
 		// Guards against a second run of the coroutine starting another loop on the same mine.
 		if (checkingForEnemies) {
-			yield break;;
+			yield break;
 		}
 		checkingForEnemies = true;
 

@@ -53,7 +53,7 @@ public class PlayerStats : MonoBehaviour {
 	public virtual void Awake () {
 		
 		// Only one PlayerStats is expected. The last to wake becomes Instance.
-		Instance = (PlayerStats)this;
+		Instance = this;
 	}
 	
 	public virtual void Start () {
@@ -142,7 +142,7 @@ public class PlayerStats : MonoBehaviour {
 			Vector3 attackDir = transform.position-attackposition;
 			
 			// 0 means hit from the front, 180 from behind.
-			float GotHitHow = Vector3.Angle(-transform.forward,attackDir);
+			float hitAngle = Vector3.Angle(-transform.forward,attackDir);
 			
 			// A defense multiplier of 0.5 turns 30 damage into 15. The cast truncates any
 			// fraction.
@@ -153,11 +153,11 @@ public class PlayerStats : MonoBehaviour {
 			UpdateLifeBar();
 			// The clamp makes 0 the death value. A dead player ignores damage and heals.
 			if(hp == 0){
-				MIRODEX_Animator.Instance.Dead(GotHitHow);
+				MIRODEX_Animator.Instance.Dead(hitAngle);
 				StageManager.Instance.StartCoroutine(StageManager.Instance.PlayerDead());
 			}
 			else
-				MIRODEX_Animator.Instance.Damage(GotHitHow);	
+				MIRODEX_Animator.Instance.Damage(hitAngle);	
 		}	
 	}
 	
