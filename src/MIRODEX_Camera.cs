@@ -95,7 +95,7 @@ public class MIRODEX_Camera : MonoBehaviour
         myCamera = tempCamera.GetComponent("MIRODEX_Camera") as MIRODEX_Camera;
 
         // Focus point, anyadimos la cabeza de la camara si no hay ningun punto focal
-        targetLookAt = GameObject.Find("targetLookAt") as GameObject;
+        targetLookAt = GameObject.Find("targetLookAt");
         if (targetLookAt == null)
         {
             targetLookAt = new GameObject("targetLookAt");
@@ -132,9 +132,9 @@ public class MIRODEX_Camera : MonoBehaviour
     {
 		// Point on a circle of radius distance in the Y/Z plane behind the target; Angle 35 and
 		// Distance 7 give about (0, 4.01, -5.73) from TargetLookAt.
-		float radAngle = Mathf.Sin(angle * Mathf.Deg2Rad);
-		float radAngle2 = Mathf.Cos(angle * Mathf.Deg2Rad);
-		Vector3 direction = new Vector3(0, radAngle, -radAngle2) * distance;
+		float sin = Mathf.Sin(angle * Mathf.Deg2Rad);
+		float cos = Mathf.Cos(angle * Mathf.Deg2Rad);
+		Vector3 direction = new Vector3(0, sin, -cos) * distance;
 
 		return TargetLookAt.position + direction;
     }
@@ -167,23 +167,23 @@ public class MIRODEX_Camera : MonoBehaviour
 			}
 			
 			//nuevos hits
-			foreach (RaycastHit firstHit in hits)
+			foreach (RaycastHit newHit in hits)
 			{
-				if (firstHit.transform.gameObject.renderer != null &&
-				    firstHit.transform.name != "wallStage02" && firstHit.transform.name != "bridge" &&
-				    firstHit.transform.name != "barandaDiagonal" &&
-				    firstHit.transform.name != "barandaRecta" &&
-				    firstHit.transform.name != "barandaCuesta")
-				if (firstHit.transform.gameObject.renderer.material.shader.name == "Mobile/Unlit (Supports Lightmap)" ||
-				    firstHit.transform.gameObject.renderer.material.shader.name == "Custom V2/Transparent Unlit + AlphaBlend (LM)"
+				if (newHit.transform.gameObject.renderer != null &&
+				    newHit.transform.name != "wallStage02" && newHit.transform.name != "bridge" &&
+				    newHit.transform.name != "barandaDiagonal" &&
+				    newHit.transform.name != "barandaRecta" &&
+				    newHit.transform.name != "barandaCuesta")
+				if (newHit.transform.gameObject.renderer.material.shader.name == "Mobile/Unlit (Supports Lightmap)" ||
+				    newHit.transform.gameObject.renderer.material.shader.name == "Custom V2/Transparent Unlit + AlphaBlend (LM)"
 				    )
 				{
 					// A newly added AlphaManager does not get occluded set on this pass; that
 					// happens on the next frame the object is still hit.
-					if(firstHit.transform.gameObject.GetComponent(typeof(AlphaManager)) == null)
-						firstHit.transform.gameObject.AddComponent (typeof(AlphaManager));
+					if(newHit.transform.gameObject.GetComponent(typeof(AlphaManager)) == null)
+						newHit.transform.gameObject.AddComponent (typeof(AlphaManager));
 					else{
-						AlphaManager alphaManager = (AlphaManager)firstHit.transform.gameObject.GetComponent(typeof(AlphaManager));
+						AlphaManager alphaManager = (AlphaManager)newHit.transform.gameObject.GetComponent(typeof(AlphaManager));
 						alphaManager.occluded = true;
 					}
 				}
@@ -191,13 +191,13 @@ public class MIRODEX_Camera : MonoBehaviour
 			}
 			
 			//hits antiguos
-			foreach (RaycastHit hit in lastHits)
+			foreach (RaycastHit oldHit in lastHits)
 			{
 				// Colliders hit last frame but not this frame stop being occluded; found is reset
 				// after each match so it starts false for the next old hit.
-				foreach (RaycastHit hit2 in hits)
+				foreach (RaycastHit newHit in hits)
 				{
-					if (hit2.collider == hit.collider)
+					if (newHit.collider == oldHit.collider)
 					{
 						found = true;
 						break;
@@ -206,8 +206,8 @@ public class MIRODEX_Camera : MonoBehaviour
 				
 				if (!found)
 				{
-					if (hit.transform.gameObject.GetComponent(typeof(AlphaManager)) != null)
-						((AlphaManager)hit.transform.gameObject.GetComponent(typeof(AlphaManager))).occluded = false;
+					if (oldHit.transform.gameObject.GetComponent(typeof(AlphaManager)) != null)
+						((AlphaManager)oldHit.transform.gameObject.GetComponent(typeof(AlphaManager))).occluded = false;
 				}
 				else
 					found = false;
