@@ -94,7 +94,7 @@ public class Explosion : MonoBehaviour {
 					// This is the slope of a linear falloff from full damage at the centre to zero
 					// at the radius. With damage 60 and radius 3, a target at distance 1.5 takes
 					// 30.
-					float mAbs = -damage/radius;
+					float slope = -damage/radius;
 					float damageCalculation = 0;
 					
 					//Enemy damage and stunt calculation
@@ -106,7 +106,7 @@ public class Explosion : MonoBehaviour {
 						// and its eyes are within 1.1 of its own radius. Otherwise the falloff
 						// applies, clamped between 5 and the full damage.
 						if(distance > enemyIA.radius*1.1f && distanceEyes > enemyIA.radius*1.1f)
-							damageCalculation = Mathf.Clamp(mAbs*distance + damage, 5f, damage);
+							damageCalculation = Mathf.Clamp(slope*distance + damage, 5f, damage);
 						else
 							damageCalculation = damage;
 						
@@ -127,7 +127,7 @@ public class Explosion : MonoBehaviour {
 						// Bosses use a wider full-damage zone of 1.5 times their radius, compared
 						// with 1.1 for enemies and the player.
 						if(distance > bossIA.radius*1.5f && distanceEyes > bossIA.radius*1.5f)
-							damageCalculation = Mathf.Clamp(mAbs*distance + damage, 5f, damage);
+							damageCalculation = Mathf.Clamp(slope*distance + damage, 5f, damage);
 						else
 							damageCalculation = damage;
 							
@@ -188,11 +188,11 @@ public class Explosion : MonoBehaviour {
 				{
 					float distance = (hitCollider.transform.position-transform.position).magnitude;
 					float distanceEyes = (hitTransform.position-transform.position).magnitude;
-					float mAbs = -damage/radius;
+					float slope = -damage/radius;
 					float damageCalculation = 0;
 					
 					if(distance > PlayerStats.Instance.radius*1.1f && distanceEyes > PlayerStats.Instance.radius*1.1f)
-						damageCalculation = Mathf.Clamp(mAbs*distance + damage, 5f, damage);
+						damageCalculation = Mathf.Clamp(slope*distance + damage, 5f, damage);
 					else
 						damageCalculation = damage;
 					
@@ -254,12 +254,12 @@ public class Explosion : MonoBehaviour {
 				{
 					float distance = (hitCollider.transform.position-transform.position).magnitude;
 					float distanceEyes = (hitTransform.position-transform.position).magnitude;
-					float mAbs = -damage/radius;
+					float slope = -damage/radius;
 					EnemyIA enemyIA = (EnemyIA)hitCollider.GetComponent(typeof(EnemyIA));
 					float damageCalculation = 0;
 					
 					if(distance > enemyIA.radius*1.1f && distanceEyes > enemyIA.radius*1.1f)
-						damageCalculation = Mathf.Clamp(mAbs*distance + damage, 5f, damage);
+						damageCalculation = Mathf.Clamp(slope*distance + damage, 5f, damage);
 					else
 						damageCalculation = damage;
 					
@@ -307,11 +307,11 @@ public class Explosion : MonoBehaviour {
 				{
 					float distance = (hitCollider.transform.position-transform.position).magnitude;
 					float distanceEyes = (hitTransform.position-transform.position).magnitude;
-					float mAbs = -damage/radius;
+					float slope = -damage/radius;
 					float damageCalculation = 0;
 					
 					if(distance > PlayerStats.Instance.radius*1.1f && distanceEyes > PlayerStats.Instance.radius*1.1f)
-						damageCalculation = Mathf.Clamp(mAbs*distance + damage, 5f, damage);
+						damageCalculation = Mathf.Clamp(slope*distance + damage, 5f, damage);
 					else
 						damageCalculation = damage;
 					
