@@ -68,11 +68,11 @@ public class Explosion : MonoBehaviour {
 		PlayAudio(audioExplosions);
 		
 		//Calculating damages of the enemy and the player--------------
-		Collider[] surroundingRadius = Physics.OverlapSphere(transform.position, radius, (CalculateLayerMask("Enemy","Boss")));
+		Collider[] surroundingColliders = Physics.OverlapSphere(transform.position, radius, (CalculateLayerMask("Enemy","Boss")));
 		
-		if(surroundingRadius.Length !=0)
+		if(surroundingColliders.Length !=0)
 		{
-			foreach(Collider hitCollider in surroundingRadius)
+			foreach(Collider hitCollider in surroundingColliders)
 			{
 				Transform hitTransform =null;
 				if(hitCollider.collider.tag=="Enemy")
@@ -140,15 +140,15 @@ public class Explosion : MonoBehaviour {
 		}
 		
 		//Setting off nearby bombs-------------------------------------
-		surroundingRadius = Physics.OverlapSphere(transform.position, radius, (CalculateLayerMask("Weapon")));
+		surroundingColliders = Physics.OverlapSphere(transform.position, radius, (CalculateLayerMask("Weapon")));
 		Collider bombCollider =null;
 		float distanceCheck = 0;
 		// The search starts at twice the radius, so every bomb found by the overlap qualifies as a
 		// candidate for the nearest one.
 		float minDistance = radius*2;
 		
-		if(surroundingRadius.Length !=0){
-			foreach(Collider hitCollider in surroundingRadius)
+		if(surroundingColliders.Length !=0){
+			foreach(Collider hitCollider in surroundingColliders)
 				if(hitCollider.collider.name == "bomb(Clone)" && hitCollider.collider.transform != this.transform && !((Bomb)hitCollider.GetComponent(typeof(Bomb))).exploded)
 				{
 					distanceCheck = Vector3.Magnitude(hitCollider.transform.position - this.transform.position);
@@ -174,11 +174,11 @@ public class Explosion : MonoBehaviour {
 		//Calculating damages of the Player--------------		
 		radius = radius*playerDistanceReduction;
 		damage = damage*playerDamageReduction;
-		surroundingRadius = Physics.OverlapSphere(transform.position, radius, (CalculateLayerMask("Player")));
+		surroundingColliders = Physics.OverlapSphere(transform.position, radius, (CalculateLayerMask("Player")));
 		
-		if(surroundingRadius.Length !=0)
+		if(surroundingColliders.Length !=0)
 		{
-			foreach(Collider hitCollider in surroundingRadius)
+			foreach(Collider hitCollider in surroundingColliders)
 			{
 				// Finding the target for the linecast (to check if there is a obstacle between it and the explosion)
 				Transform hitTransform = hitCollider.collider.transform.FindChild("targetLookAt");
@@ -239,11 +239,11 @@ public class Explosion : MonoBehaviour {
 		PlayAudio(audioExplosions);
 		
 		//Calculating damages of the enemy and the player--------------
-		Collider[] surroundingRadius = Physics.OverlapSphere(transform.position, radius, (CalculateLayerMask("Enemy")));
+		Collider[] surroundingColliders = Physics.OverlapSphere(transform.position, radius, (CalculateLayerMask("Enemy")));
 		
-		if(surroundingRadius.Length !=0)
+		if(surroundingColliders.Length !=0)
 		{
-			foreach(Collider hitCollider in surroundingRadius)
+			foreach(Collider hitCollider in surroundingColliders)
 			{
 				Transform hitTransform = hitCollider.collider.transform.FindChild("eyesPosition");
 				
@@ -270,13 +270,13 @@ public class Explosion : MonoBehaviour {
 		}
 		
 		//Setting off nearby bombs-------------------------------------
-		surroundingRadius = Physics.OverlapSphere(transform.position, radius, (CalculateLayerMask("Weapon")));
+		surroundingColliders = Physics.OverlapSphere(transform.position, radius, (CalculateLayerMask("Weapon")));
 		Collider bombCollider = null;
 		float distanceCheck = 0;
 		float minDistance = radius*2;
 		
-		if(surroundingRadius.Length !=0){
-			foreach(Collider hitCollider in surroundingRadius)
+		if(surroundingColliders.Length !=0){
+			foreach(Collider hitCollider in surroundingColliders)
 				if(hitCollider.collider.name == "bomb(Clone)" && hitCollider.collider.transform != this.transform && !((Bomb)hitCollider.GetComponent(typeof(Bomb))).exploded)
 				{
 					distanceCheck = Vector3.Magnitude(hitCollider.transform.position - this.transform.position);
@@ -293,11 +293,11 @@ public class Explosion : MonoBehaviour {
 				((Bomb)bombCollider.GetComponent(typeof(Bomb))).ExplodeBomb();
 		}	
 		//Calculating damages of the Player--------------		
-		surroundingRadius = Physics.OverlapSphere(transform.position, radius, (CalculateLayerMask("Player")));
+		surroundingColliders = Physics.OverlapSphere(transform.position, radius, (CalculateLayerMask("Player")));
 		
-		if(surroundingRadius.Length !=0)
+		if(surroundingColliders.Length !=0)
 		{
-			foreach(Collider hitCollider in surroundingRadius)
+			foreach(Collider hitCollider in surroundingColliders)
 			{
 				// Finding the target for the linecast (to check if there is a obstacle between it and the explosion)
 				Transform hitTransform = hitCollider.collider.transform.FindChild("targetLookAt");

@@ -8,7 +8,7 @@ public class WeaponStats {
 	
 	public string name;
 	/// <summary>
-	/// Type here is System.Type, pulled in by the using System line.
+	/// Type here is the game's own Type enum (Type.cs), not System.Type.
 	/// </summary>
 	public Type type;
 	
