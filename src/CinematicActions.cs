@@ -25,7 +25,7 @@ public class CinematicActions : MonoBehaviour
 	/// Creates the bubble on first use and parents it to this object. Later calls reuse the same
 	/// instance and only retarget it.
 	/// </summary>
-	public virtual new void EnemyBubbleUp (int number, float speed, float waitTime)
+	public virtual void EnemyBubbleUp (int number, float speed, float waitTime)
 	{
 		if (enemyBubbleInstance == null) {
 			enemyBubbleInstance = (GameObject)UnityEngine.Object.Instantiate (enemyBubblePrefab);
@@ -42,7 +42,7 @@ public class CinematicActions : MonoBehaviour
 	/// <summary>
 	/// Does nothing if no bubble has been shown yet.
 	/// </summary>
-	public virtual new void EnemyBubbleDown (float speed)
+	public virtual void EnemyBubbleDown (float speed)
 	{
 		if (enemyBubbleInstance == null)
 			return;
@@ -53,7 +53,7 @@ public class CinematicActions : MonoBehaviour
 	/// Turns by an offset from the current yaw. Does nothing while another rotation holds the
 	/// rotating flag.
 	/// </summary>
-	public virtual new IEnumerator ApplyStaticRotation (float angle, float time)
+	public virtual IEnumerator ApplyStaticRotation (float angle, float time)
 	{
 		if (rotating)
 			yield break;
@@ -94,7 +94,7 @@ public class CinematicActions : MonoBehaviour
 	/// <summary>
 	/// Same as ApplyStaticRotation, but angle is an absolute yaw rather than an offset.
 	/// </summary>
-	public virtual new IEnumerator ApplyStaticRotation2 (float angle, float time)
+	public virtual IEnumerator ApplyStaticRotation2 (float angle, float time)
 	{
 		if (rotating)
 			yield break;
@@ -124,7 +124,7 @@ public class CinematicActions : MonoBehaviour
 		rotating = false;
 	}
 
-	public virtual new IEnumerator MoveCharacterTo (Vector3 endPosition, float time)
+	public virtual IEnumerator MoveCharacterTo (Vector3 endPosition, float time)
 	{
 		if (movingCharacter)
 			yield break;
@@ -153,7 +153,7 @@ public class CinematicActions : MonoBehaviour
 	/// <summary>
 	/// Same as MoveCharacterTo, but the z axis decides when the move ends.
 	/// </summary>
-	public virtual new IEnumerator MoveCharacterTo2 (Vector3 endPosition, float time)
+	public virtual IEnumerator MoveCharacterTo2 (Vector3 endPosition, float time)
 	{
 		if (movingCharacter)
 			yield break;
@@ -181,7 +181,7 @@ public class CinematicActions : MonoBehaviour
 	/// Moves position and rotation together with one shared smoothing time. Shares the movingPlane
 	/// flag with MovePlane2, MoveCamera and the UFO moves, so only one of them runs at a time.
 	/// </summary>
-	public virtual new IEnumerator MovePlane (Vector3 endPosition, Vector3 endRotation, float time)
+	public virtual IEnumerator MovePlane (Vector3 endPosition, Vector3 endRotation, float time)
 	{
 		if (movingPlane)
 			yield break;
@@ -225,7 +225,7 @@ public class CinematicActions : MonoBehaviour
 		movingPlane = false;
 	}
 
-	public virtual new IEnumerator MovePlane2 (Vector3 endPosition, Vector3 endRotation, float time)
+	public virtual IEnumerator MovePlane2 (Vector3 endPosition, Vector3 endRotation, float time)
 	{
 		if (movingPlane)
 			yield break;
@@ -273,7 +273,7 @@ public class CinematicActions : MonoBehaviour
 	/// Unlike the plane moves, this has no arrival test. It always stops once four times the
 	/// smoothing time has passed. Example: time 0.5 runs for about 2 seconds.
 	/// </summary>
-	public virtual new IEnumerator MoveCamera (Vector3 endPosition, Vector3 endRotation, float time)
+	public virtual IEnumerator MoveCamera (Vector3 endPosition, Vector3 endRotation, float time)
 	{
 		if (movingPlane)
 			yield break;
@@ -323,7 +323,7 @@ public class CinematicActions : MonoBehaviour
 	/// The UFO faces the target once at the start and then flies along its forward vector at a
 	/// speed that changes by acceleration each second.
 	/// </summary>
-	public virtual new IEnumerator MoveUfoTo (Vector3 endPosition, float speed, float acceleration, float margin)
+	public virtual IEnumerator MoveUfoTo (Vector3 endPosition, float speed, float acceleration, float margin)
 	{
 		if (movingPlane)
 			yield break;
@@ -346,7 +346,7 @@ public class CinematicActions : MonoBehaviour
 	/// <summary>
 	/// Same as MoveUfoTo.
 	/// </summary>
-	public virtual new IEnumerator MoveUfoTo2 (Vector3 endPosition, float speed, float acceleration, float margin)
+	public virtual IEnumerator MoveUfoTo2 (Vector3 endPosition, float speed, float acceleration, float margin)
 	{
 		if (movingPlane)
 			yield break;
@@ -367,7 +367,7 @@ public class CinematicActions : MonoBehaviour
 	/// Faces sit side by side in one texture strip, and number counts from 1. Example: with faces
 	/// 4, face 3 gives an x offset of 0.5.
 	/// </summary>
-	public virtual new void ChangeFace (float number)
+	public virtual void ChangeFace (float number)
 	{
 		Vector2 offset = new Vector2 ();
 		// faces of zero gives an infinite offset.
@@ -379,7 +379,7 @@ public class CinematicActions : MonoBehaviour
 	/// True when x and y differ by less than 0.01. The values are compared plainly, so 359.999 and
 	/// 0 count as different.
 	/// </summary>
-	public virtual new bool Approximately (float x, float y)
+	public virtual bool Approximately (float x, float y)
 	{
 		float dif = 0;
 		if (!(x <= y)) {
@@ -394,7 +394,7 @@ public class CinematicActions : MonoBehaviour
 		return true;
 	}
 
-	public virtual new void Main ()
+	public virtual void Main ()
 	{
 	}
 }
